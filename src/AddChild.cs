@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Has no members; it exists only as a ScriptableObject type.
+/// </summary>
+public class AddChild : ScriptableObject {
+	
+
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using BranoDor.City2017;
+
+
+/// <summary>
+/// Holds no state, and Start and Update have empty bodies.
+/// </summary>
+public class City2017AdDebugger : MonoBehaviour {
+
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+   
+}

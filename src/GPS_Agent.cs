@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state, and Start and Update have empty bodies.
+/// </summary>
+public class GPS_Agent : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
