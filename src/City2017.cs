@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using BranoDor.City2017;
 
 /// <summary>
 /// Holds no state, and Start and Update have empty bodies.

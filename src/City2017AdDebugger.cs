@@ -1,5 +1,4 @@
 using UnityEngine;
-using BranoDor.City2017;
 
 
 /// <summary>

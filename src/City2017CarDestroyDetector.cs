@@ -42,7 +42,7 @@ public class City2017CarDestroyDetector : MonoBehaviour
 		// penalty is the one charged.
 		if (num4 == num)
 		{
-			City2017Fare.CollisionPenelity(CollisionPenelityType.Mini);
+			City2017Fare.CollisionPenelity(CollisionPenelityType.Low);
 		}
 		else if (num4 == num2)
 		{

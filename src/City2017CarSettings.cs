@@ -87,7 +87,7 @@ public class City2017CarSettings : MonoBehaviour
         {
             return;
         }
-        if ((engineStatus == CarEngineStatus.On) && (carStatus == CarStatus.Ok))
+        if ((engineStatus == CarEngineStatus.On) && (carStatus == CarStatus.Run))
         {
             if (nitroIsOn)
             {

@@ -1,10 +1,11 @@
 using UnityEngine;
 
+/// <summary>
+/// GameName lists the game variants; Not_Defined is the "not read yet" default.
+/// </summary>
+public enum GameName { Not_Defined, Taxi_1, Taxi_2, Bus_1, Bus_2 }
+
 public class City2017GameSwitch : MonoBehaviour {
-    /// <summary>
-    /// GameName lists the game variants.
-    /// </summary>
-    public enum GameName { Taxi_1, Taxi_2, Bus_1, Bus_2 }
 
     private static bool fuelConsumptionActive;
     private static bool damageActive;

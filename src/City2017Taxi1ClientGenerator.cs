@@ -30,16 +30,16 @@ public class City2017Taxi1ClientGenerator : MonoBehaviour
 
         bool callAvailable = false;
 
-        if(gameplay.GetAction() == TaxiServiceAction.None)
+        if(gameplay.GetAction() == TaxiV1GameplayAction.CarIsEmpty)
         {
             playerInGame = true;
         }
-        if (clientManager.GetStatus() == Taxi1TrafficClientManager.None)
+        if (clientManager.GetStatus() == Taxi1TrafficClientManagerAction.NoClient)
         {
             clientInCar = true;
         }
 
-        if(callCenter.GetAction() == CallCenterAction.None)
+        if(callCenter.GetAction() == CallCenterAction.Idle)
         {
             callAvailable = true;
         }

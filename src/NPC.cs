@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using BranoDor.City2017;
 
 public class NPC : MonoBehaviour {
 

@@ -1,0 +1,2 @@
+// Kind of reward the bonus screen gives.
+public enum BonusType { Cash, Fuel, Health }

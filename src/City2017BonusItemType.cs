@@ -1,0 +1,2 @@
+// What a bonus item on the road gives.
+public enum City2017BonusItemType { Money, Fuel, Healt }

@@ -1,0 +1,2 @@
+// Whether the car is in the service stand.
+public enum City2017ServiceStatus { CarOut, CarIn }

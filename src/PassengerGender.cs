@@ -1,0 +1,2 @@
+// Gender of a client model.
+public enum PassengerGender { MALE, FAMALE }

@@ -1,0 +1,2 @@
+// Shape of an own-game banner.
+public enum SelfAdvertisementBannerType { Wide, Square }

@@ -1,0 +1,29 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HudDigitTests
+{
+    [Fact]
+    public void DisplayShowsTheLastThreeDigitsOnesFirst()
+    {
+        GameObject root = SceneKit.Obj("Display");
+        City2017HUDDigit[] digits = new City2017HUDDigit[3];
+        for (int d = 0; d < 3; d++)
+        {
+            GameObject digit = SceneKit.Obj("Digit" + d, root.transform);
+            GameObject[] faces = Enumerable.Range(0, 10).Select(i => SceneKit.Obj(i.ToString(), digit.transform)).ToArray();
+            digits[d] = SceneKit.Add<City2017HUDDigit>(digit, "digits", faces);
+        }
+        City2017HUDDigitDisplay display = SceneKit.Add<City2017HUDDigitDisplay>(root, "digits", digits, "count", 3);
+
+        display.SetValue(1472);
+
+        Assert.Equal(new[] { "2", "7", "4" }, digits.Select(Shown).ToArray());
+    }
+
+    static string Shown(City2017HUDDigit digit)
+    {
+        return digit.GetComponentsInChildren<Transform>(true).Single(t => t.parent == digit.transform && t.gameObject.activeSelf).name;
+    }
+}
