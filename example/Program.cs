@@ -18,6 +18,10 @@ public static class Program
             {
                 Host.EngineV2 = args[++i] != "v1";
             }
+            else if (args[i] == "--refresh" && i + 1 < args.Length)
+            {
+                Screen.refreshRate = int.Parse(args[++i], CultureInfo.InvariantCulture);
+            }
             else if (args[i] == "--identifier" && i + 1 < args.Length)
             {
                 Host.Identifier = args[++i];

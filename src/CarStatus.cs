@@ -1,2 +1,3 @@
-// State of the player's car: paused at a spot, running, out of fuel, broken or in the water.
-public enum CarStatus { Pause, Run, NoFuel, Broken, Water }
+// State of the player's car: running (first, so the spot status starts there), paused at a spot,
+// out of fuel, broken or in the water.
+public enum CarStatus { Run, Pause, NoFuel, Broken, Water }

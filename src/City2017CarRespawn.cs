@@ -80,11 +80,11 @@ public class City2017CarRespawn : MonoBehaviour
         car.GetComponent<VehicleControl>().ColisionDetection();
         hand.ResetValue();
 
-        // With no street detector recorded yet, fall back to the fixed start position; this path
-        // returns without starting Unlock.
+        // With no street detector recorded yet, fall back to the fixed start position.
         if (!detector)
         {
             RespawnOnStart();
+            StartCoroutine(Unlock());
             return;
         }
 

@@ -37,9 +37,6 @@ public class City2017ClientMenager : MonoBehaviour
             return false;
         }
         Debug.Log("CreateWaitingClient 2");
-        // The count rises even when CreateClientObject leaves early because of the respawn lock or
-        // car status, so no object exists for it.
-        waitingClientCount++;
         INSTANCE.CreateClientObject(detector);
         return true;
     }
@@ -65,6 +62,7 @@ public class City2017ClientMenager : MonoBehaviour
             return;
         }
 
+        waitingClientCount++;
         activeDetector = detector;
         bool is4Line = activeDetector.GetComponentInParent<City2017TrafficLineGenerator>().isFourLine;
 

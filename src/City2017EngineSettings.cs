@@ -16,6 +16,7 @@ public class City2017EngineSettings : MonoBehaviour
             INSTANCE = this;
             Debug.Log("City2017EngineSettings Singleton is ready");
             ImportGameName();
+            gameSwitch.Change();
         }
         else if(INSTANCE!= this)
         {

@@ -67,6 +67,7 @@ public class City2017GUIController : MonoBehaviour
     {
         phone.StartFare(maxTime, maxPrice, maxTip);
         phone.ShowFare();
+        City2017GameCore.Show3dPhone();
     }
 
     public void ShowFailTicket(City2017FailType type)

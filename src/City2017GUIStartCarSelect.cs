@@ -192,6 +192,10 @@ public class City2017GUIStartCarSelect : MonoBehaviour
 
     public void ShowHome()
     {
+        HideHud();
+        UpdateAvaliableCars();
+        HideOldScreenComplete();
+        Show();
     }
 
     /// <summary>
@@ -236,7 +240,7 @@ public class City2017GUIStartCarSelect : MonoBehaviour
     private void HideHud()
     {
         City2017GameCore.StartHome();
-        carManager.SetPosition();
+        carManager.SetHomePosition();
     }
 
     public void Show()
@@ -437,6 +441,7 @@ public class City2017GUIStartCarSelect : MonoBehaviour
 
 
         gameCore.StartGame();
+        homeSpot.Show();
         gameObject.SetActive(false);
     }
 

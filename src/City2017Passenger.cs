@@ -48,8 +48,9 @@ public class City2017Passenger : MonoBehaviour
     void FixedUpdate()
     {
         // A v2 client still waiting is dropped 160 units behind the car, as bonuses and trash are,
-        // so that a new one can come. Engine v1 clears its clients itself.
-        if (!done && City2017GameSwitch.GameIsEngineV2() && Vector3.Distance(transform.position, car.transform.position) > 160f)
+        // so that a new one can come. Engine v1 clears its clients itself, and a bus client waits
+        // at its stop (150 or more away) until the route clears it.
+        if (!done && City2017GameSwitch.GameIsEngineV2() && !GetComponentInParent<City2017BusRoutePoint>() && Vector3.Distance(transform.position, car.transform.position) > 160f)
         {
             done = true;
             City2017ClientMenager.DestroyWaitingClient(gameObject);
@@ -72,8 +73,13 @@ public class City2017Passenger : MonoBehaviour
         bool v2 = City2017GameSwitch.GameIsEngineV2();
         if (!v2 && City2017EngineSettings.GetGameName() == GameName.Bus_1)
         {
-            // The bus doors walk the client in; the car stays unlocked, the route goes on.
-            car.GetComponentInChildren<City2017CarBusAnimator>(true).SetFrontClientObject(npc, false);
+            // The bus doors walk the client in and a passenger out to the stop's back target; the
+            // clock, road line and buttons hide till the next stop. The car stays unlocked.
+            City2017CarBusAnimator busAnimator = car.GetComponentInChildren<City2017CarBusAnimator>(true);
+            busAnimator.SetFrontClientObject(npc, false);
+            busAnimator.SetBackClientTargetPosition(GetComponentInParent<City2017ClientSpotBus>().GetBackClientTargetPosition());
+            City2017BusRouteManager.AddClientStat();
+            taxiV1Gameplay.ClientGoToCar();
             City2017BusV1Gameplay.INSTANCE.BusOnSpot();
             return;
         }

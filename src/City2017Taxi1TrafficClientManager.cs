@@ -126,6 +126,7 @@ public class City2017Taxi1TrafficClientManager : MonoBehaviour {
 				}
 			}
 		}
+		Destroy(helperObject);
 
 		if (goodCount > 0)
 		{

@@ -59,7 +59,12 @@ public static partial class CityScene
         wGraph = WObj("TrafficGraph", null);
         SceneKit.Add<City2018TrafficCrossCore>(wGraph);
         var rings = new List<City2018TrafficCrossPoint[]> { WRing(1, 0, 100), WRing(2, -100, 200), WRing(3, 0, 300), WRing(4, -100, 400) };
-        (int ring, int point)[] starts = { (0, 2), (0, 1), (0, 7), (2, 1) };
+        // Engine v2 only (under the traffic): two rings joined both ways by forks, where a car turning right blinks.
+        rings.Add(WRing(5, 300, 100, wTraffic));
+        rings.Add(WRing(6, 300, 200, wTraffic));
+        rings[4][3].nextPoints = new[] { rings[4][4], rings[5][1] };
+        rings[5][9].nextPoints = new[] { rings[5][10], rings[4][7] };
+        (int ring, int point)[] starts = { (0, 2), (0, 1), (0, 7), (4, 1) };
         for (int i = 0; i < starts.Length; i++)
         {
             WTrafficCar("TrafficCar" + (i + 1), wTraffic, rings[starts[i].ring][starts[i].point]);
@@ -177,6 +182,7 @@ public static partial class CityScene
         // Water: a car whose pivot sinks below this level is lost.
         wWater = WObj("Water", null, 0, -3, 0);
         WCarLink(SceneKit.Add<City2017Water>(wWater, "splashAudio", wWater.AddComponent<AudioSource>()));
+        WCarLink(SceneKit.Add<Quay>(WPut("Quay", null, 0, -20, 180)));
 
         // GPS: the route line on the minimap and its target.
         wGps = WObj("GPS", null);
@@ -336,9 +342,9 @@ public static partial class CityScene
 
     // A clockwise ring round the block [x, x+100] x [z, z+100]: per corner an in point, an out point
     // (the quarter circle between them turns right) and a mid point on the next side.
-    static City2018TrafficCrossPoint[] WRing(int n, float x, float z)
+    static City2018TrafficCrossPoint[] WRing(int n, float x, float z, GameObject parent = null)
     {
-        GameObject ring = WObj("Ring" + n, wGraph);
+        GameObject ring = WObj("Ring" + n, parent != null ? parent : wGraph);
         Vector3[] corners = { new Vector3(x, 0, z), new Vector3(x, 0, z + 100), new Vector3(x + 100, 0, z + 100), new Vector3(x + 100, 0, z) };
         var points = new List<City2018TrafficCrossPoint>();
         for (int i = 0; i < 4; i++)
@@ -409,6 +415,8 @@ public static partial class CityScene
         {
             City2017Taxi1TrafficClient traffic = SceneKit.Add<City2017Taxi1TrafficClient>(go, "gpsTarget", WObj(name + "GpsTarget", go).transform, "lineTarget", WObj(name + "LineTarget", go, -2, 0, 0).transform);
             wWires.Add(() => SceneKit.Set(traffic, "clientManager", SceneKit.Find<City2017Taxi1TrafficClientManager>()));
+            // The figure walks as a street walker until the bus doors take it (City2017CarBusAnimator).
+            npc.AddComponent<City2017PassengerAnimator>();
         }
         else
         {

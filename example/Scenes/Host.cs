@@ -22,7 +22,7 @@ public static class Host
         ("SummaryV2", typeof(City2017GUISummaryV2)), ("FailTicket", typeof(City2017GUIFailTicket)),
         ("CarSelect", typeof(City2017GUIStartCarSelect)), ("NewCar", typeof(City2017GUIStartNewCar)),
         ("CarShop", typeof(City2017GuiCarShop)), ("Key", typeof(City2017GUIKey)), ("Pause", typeof(City2017GUIPause)),
-        ("CallCenter", typeof(City2017GUICallCenter)), ("BusHUD", typeof(City2017GUIHUDBus)),
+        ("CallCenter", typeof(City2017GUICallCenter)), ("Call", typeof(City2017GUICallCenterIcon)), ("BusHUD", typeof(City2017GUIHUDBus)),
         ("DailyBonus", typeof(City2017GUIDailyBonus)), ("Ticket", typeof(City2017GUITicket)),
         ("AdCornerBanner", typeof(City2017AdsCornerBanner)), ("AdCornerBonus", typeof(City2017AdsCornerBonus)),
         ("Gui3D", typeof(City2017GUI3D)), ("Clock", typeof(City2017Taxi1Clock)), ("Go", typeof(City2017GUIGo)), ("WrongWay", typeof(City2017TaxiV1Arrow)),
@@ -179,7 +179,10 @@ public static class Host
         {
             foreach (UnityEngine.Object screen in UnityEngine.Object.FindObjectsOfType(type))
             {
-                if (((Component)screen).gameObject.activeInHierarchy && !shown.Contains(label))
+                // A screen whose root is an image (the wrong-way sign) or a canvas (the ticket) shows only while it is on.
+                Image image = ((Component)screen).GetComponent<Image>();
+                Canvas canvas = ((Component)screen).GetComponent<Canvas>();
+                if (((Component)screen).gameObject.activeInHierarchy && (image == null || image.enabled) && (canvas == null || canvas.enabled) && !shown.Contains(label))
                 {
                     shown.Add(label);
                 }
@@ -191,7 +194,16 @@ public static class Host
             shown.Add("Summary");
         }
         Console.WriteLine("screens: " + string.Join(", ", shown));
+        // The living city: the hour, lit lamps, street NPC cars, pedestrians, bonuses, trash; then each 2018 traffic car.
+        City2017DayNightCycle cycle = SceneKit.Find<City2017DayNightCycle>();
+        City2017StreetLamp[] lamps = UnityEngine.Object.FindObjectsOfType<City2017StreetLamp>();
+        Console.WriteLine("city: hour " + (cycle != null ? Fmt((float)SceneKit.Get(cycle, "hour")) : "n/a") + ", lamps lit " + lamps.Count(l => ((GameObject)SceneKit.Get(l, "spark")).activeSelf) + " of " + lamps.Length
+            + ", street cars " + Count<StreetNPC>() + ", walkers " + Count<City2017NPC>() + ", bonuses " + Count<City2017BonusItem>() + ", trash " + Count<City2017Trash>());
+        Console.WriteLine("traffic: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<City2018TrafficCar>().Select(t => t.name + " " + (t.isBroken ? "broken" : t.isPause ? "paused" : t.realSpeed > 0f ? "moving" : "stopped")
+            + (t.GetComponentsInChildren<City2017LightBlink>().Length > 0 ? " blinking" : "") + " at " + t.startPoint.name)));
     }
+
+    static int Count<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().Length;
 
     static string Fmt(float v) => v.ToString("0.##", CultureInfo.InvariantCulture);
 

@@ -38,6 +38,7 @@ public class VehicleControl : MonoBehaviour
         float dt = Time.fixedDeltaTime;
         var fwd = transform.forward;
         var rb = GetComponent<Rigidbody>();
+        if (rb != null && rb.isKinematic) { rb.velocity = Vector3.zero; kmh = speed = 0f; return; } // frozen: physics does not move it
         if (rb != null) { var v = rb.velocity; kmh = (v.x * fwd.x + v.y * fwd.y + v.z * fwd.z) * 3.6f; }
 
         var s = carSetting;

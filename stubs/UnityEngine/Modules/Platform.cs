@@ -41,7 +41,8 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
+        public static int refreshRate = 60; // stand-in-only: the device's refresh rate, a host setting
+        public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080, refreshRate = refreshRate }; } }
 
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }

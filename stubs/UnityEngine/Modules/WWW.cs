@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine's WWW: fetches the URL with HttpClient in the background (5 s timeout);
-// yield it to wait. Only loopback hosts are fetched (this machine has no outside network); any
-// other host fails at once with an error, as an offline device would.
+// Stand-in for UnityEngine's WWW: fetches the URL with HttpClient as it is made (5 s timeout), so
+// frames see the same result on every run; yield it to wait. Only loopback hosts are fetched (this machine has no outside network), or any
+// host when the proxy HttpClient takes from http_proxy is on loopback (the banner server's
+// stand-in); any other host fails at once with an error, as an offline device would.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -16,8 +17,14 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && uri.IsLoopback) Task.Run(() => Fetch(uri));
+            if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && (uri.IsLoopback || LoopbackProxy(uri))) Fetch(uri).GetAwaiter().GetResult();
             else { error = "Cannot resolve destination host: " + (uri != null ? uri.Host : url); done = true; }
+        }
+
+        static bool LoopbackProxy(Uri uri)
+        {
+            Uri proxy = HttpClient.DefaultProxy.IsBypassed(uri) ? null : HttpClient.DefaultProxy.GetProxy(uri);
+            return proxy != null && proxy.IsLoopback;
         }
 
         async Task Fetch(Uri uri)
