@@ -47,4 +47,16 @@ public static class HostRun
             return output.Result + errors.Result;
         }
     }
+
+    /// <summary>Asserts that the steps stand in the output in this order.</summary>
+    public static void InOrder(string output, params string[] steps)
+    {
+        int at = 0;
+        foreach (string step in steps)
+        {
+            int found = output.IndexOf(step, at, StringComparison.Ordinal);
+            Assert.True(found >= 0, "missing or out of order: " + step + "\n" + output);
+            at = found + step.Length;
+        }
+    }
 }

@@ -37,7 +37,7 @@ public class PauseCameraQualityTest
     {
         string output = HostRun.Run(Start + "tap CameraButton\ntap CameraButton\n");
 
-        InOrder(output, "> tap CameraButton", "Camera - Inside - Active", "> tap CameraButton", "Camera - Outside - Active");
+        HostRun.InOrder(output, "> tap CameraButton", "Camera - Inside - Active", "> tap CameraButton", "Camera - Outside - Active");
     }
 
     [Fact]
@@ -45,7 +45,7 @@ public class PauseCameraQualityTest
     {
         string output = HostRun.Run("wait 22\n", null, "--refresh 144");
 
-        InOrder(output, "DetectQuality", "Current Average Framerate is: 50", "SetMediumQuality", "SetLowQuality", "SetUltraLowQuality",
+        HostRun.InOrder(output, "DetectQuality", "Current Average Framerate is: 50", "SetMediumQuality", "SetLowQuality", "SetUltraLowQuality",
             "removing automatic adaptation");
         Assert.Equal(3, Regex.Matches(output, "Current Average Framerate").Count);
     }
@@ -78,17 +78,6 @@ public class PauseCameraQualityTest
     static float[] Numbers(string output, string pattern)
     {
         return Regex.Matches(output, pattern, RegexOptions.Multiline).Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
-    }
-
-    static void InOrder(string output, params string[] steps)
-    {
-        int at = 0;
-        foreach (string step in steps)
-        {
-            int found = output.IndexOf(step, at, StringComparison.Ordinal);
-            Assert.True(found >= 0, "missing or out of order: " + step + "\n" + output);
-            at = found + step.Length;
-        }
     }
 }
 

@@ -23,7 +23,7 @@ public class TaxiFareV2Test
         string output = HostRun.Run(Pickup + "exit ClientSpot\ndrive 1 0\nwait 2\ndrive 0.1 1\nwait 2\ndrive 0.1 -1\nwait 6.42\ndrive 1 0\nwait 21.2\n"
             + "enter ClientSpot\ndrive -1 0\nwait 2.45\ndrive 0 0\nwait 3\nstate\ntap SummaryContinueButton\nwait 1\nstate\nenter Street1Detector7\n", null, "--engine v2");
 
-        InOrder(output, "CreateWaitingClient 2", "Passenger GoToCar", "Passenger in car", "GetClientMeta: Street1Detector6", "StartFare targetPosition",
+        HostRun.InOrder(output, "CreateWaitingClient 2", "Passenger GoToCar", "Passenger in car", "GetClientMeta: Street1Detector6", "StartFare targetPosition",
             "SetJourney", "SetDistance 493", "Phone(0.0, 540.0, 0.0)", "GetOutOfTheCar", "ShowSummary price: ", "> tap SummaryContinueButton", "> enter Street1Detector7", "CreateWaitingClient 2");
         Match summary = Regex.Match(output, "ShowSummary price: (\\d+) tip: (\\d+) time bonus: (\\d+) total: (\\d+)");
         float[] paid = new float[4];
@@ -48,22 +48,11 @@ public class TaxiFareV2Test
     {
         string output = HostRun.Run(Pickup + "wait 84\nstate\nenter Street1Detector2\n", null, "--engine v2");
 
-        InOrder(output, "Passenger in car", "SetDistance 493", "ClientFail", "ShowTicket Time", "> state", "> enter Street1Detector2", "CreateWaitingClient 2", "Passenger look");
+        HostRun.InOrder(output, "Passenger in car", "SetDistance 493", "ClientFail", "ShowTicket Time", "> state", "> enter Street1Detector2", "CreateWaitingClient 2", "Passenger look");
         Assert.DoesNotContain("ShowSummary", output);
         float[] wallet = Lines(output, "wallet: ");
         Assert.Equal(wallet[0], wallet[2]);
         Assert.Matches(new Regex("^screens: .*FailTicket", RegexOptions.Multiline), output);
-    }
-
-    static void InOrder(string output, params string[] steps)
-    {
-        int at = 0;
-        foreach (string step in steps)
-        {
-            int found = output.IndexOf(step, at, StringComparison.Ordinal);
-            Assert.True(found >= 0, "missing or out of order: " + step + "\n" + output);
-            at = found + step.Length;
-        }
     }
 
     static float[] Lines(string output, string label)
