@@ -193,7 +193,11 @@ public class City2017GUIStartCarSelect : MonoBehaviour
     public void ShowHome()
     {
         HideHud();
-        UpdateAvaliableCars();
+        // In the non-V2 build the list stays the key's one that CheckAvaliableCars built.
+        if (City2017GameSwitch.GameIsEngineV2())
+        {
+            UpdateAvaliableCars();
+        }
         HideOldScreenComplete();
         Show();
     }
@@ -426,7 +430,8 @@ public class City2017GUIStartCarSelect : MonoBehaviour
         gui3D.ShowGUI();
         
         HUD.gameObject.SetActive(true);
-        // After an unlock the HUD is not shown here. For the bus, the route is reset instead.
+        // On the first start after an unlock the HUD is not shown here. For the bus, the route is
+        // reset instead.
         if (!isNewCar)
         {
             HUD.Show(City2017UserSettings.GetSterringType());
@@ -436,6 +441,7 @@ public class City2017GUIStartCarSelect : MonoBehaviour
         {
             busV1Gameplay.EndOfTheRouteReset();
         }
+        isNewCar = false;
 
         yield return new WaitForSeconds(1f);
 

@@ -25,19 +25,8 @@ public class BusRouteTests
     [Fact]
     public void RouteDrivenStopByStopEndsInTheSummaryThatAddsThePoints()
     {
-        // The stand-in bus gains 7.5 km/h a second (up to 100) and brakes 40: 12.6 s + 2.4 s cover
-        // 196 units, 9 s + 1.7 s cover 100. It stops 4 short of each stop (200, 300 ... 1300).
-        StringBuilder s = new StringBuilder(Start + Drive(12.6f, 2.4f));
-        for (int x = 200; x < Number(Picked.Value, "SetRoadLineSettings \\((\\d+)"); x += 100)
-        {
-            s.Append(Drive(9f, 1.7f));
-        }
-        for (int i = 0; i < 7; i++)
-        {
-            s.Append("enter ClientSpotV1(Clone)\nwait 1.5\ntap BusOpenDoorButton\nwait 6\ntap BusCloseDoorButton\nwait 3.5\n" + Drive(9f, 1.7f));
-        }
         string data = Save();
-        string output = HostRun.Run(s + "wait 8\nstate\ntap SummaryNextButton\nwait 15\ntap CallPickUpButton\nwait 1\n", data, "--engine v1");
+        string output = HostRun.Run(ToSummary() + "state\ntap SummaryNextButton\nwait 15\ntap CallPickUpButton\nwait 1\n", data, "--engine v1");
 
         int summary = output.IndexOf("Analytics: Screen - Summary - Show", StringComparison.Ordinal);
         Assert.True(summary > 0, output);
@@ -68,6 +57,23 @@ public class BusRouteTests
         Assert.Matches(new Regex("^screens: .*FailTicket", RegexOptions.Multiline), output);
         Assert.Contains("error: enter ClientSpotV1(Clone): no object named", output);
         Assert.Equal(2, Regex.Matches(output, "Start New Route").Count);
+    }
+
+    // From the boot, the route driven stop by stop until its summary is up.
+    internal static string ToSummary()
+    {
+        // The stand-in bus gains 7.5 km/h a second (up to 100) and brakes 40: 12.6 s + 2.4 s cover
+        // 196 units, 9 s + 1.7 s cover 100. It stops 4 short of each stop (200, 300 ... 1300).
+        StringBuilder s = new StringBuilder(Start + Drive(12.6f, 2.4f));
+        for (int x = 200; x < Number(Picked.Value, "SetRoadLineSettings \\((\\d+)"); x += 100)
+        {
+            s.Append(Drive(9f, 1.7f));
+        }
+        for (int i = 0; i < 7; i++)
+        {
+            s.Append("enter ClientSpotV1(Clone)\nwait 1.5\ntap BusOpenDoorButton\nwait 6\ntap BusCloseDoorButton\nwait 3.5\n" + Drive(9f, 1.7f));
+        }
+        return s + "wait 8\n";
     }
 
     static string Drive(float gas, float brake) => FormattableString.Invariant($"drive 1 0\nwait {gas}\ndrive -1 0\nwait {brake}\ndrive 0 0\nwait 0.1\n");
