@@ -18,8 +18,8 @@ public class City2017Taxi1ClientGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// True only when the gameplay action is None, the client manager status is None, and the call
-    /// center action is None.
+    /// True only when the gameplay action is CarIsEmpty, the client manager status is NoClient, and
+    /// the call center action is Idle.
     /// </summary>
     public bool CheckCallAvailable()
     {
