@@ -60,3 +60,13 @@ public static class HostRun
         }
     }
 }
+
+static class TestData
+{
+    // In-process tests keep their PlayerPrefs in a fresh folder, never in the user's saved game.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Init()
+    {
+        Environment.SetEnvironmentVariable("CITY2017_DATA_PATH", HostRun.NewDataFolder());
+    }
+}
