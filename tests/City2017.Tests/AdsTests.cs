@@ -14,27 +14,6 @@ public class AdsTests
 {
     static string Script(params string[] lines) => string.Join("\n", lines) + "\n";
 
-    // Runs the host with environment variables set for the child only (null removes one).
-    static string RunWith(string script, string data, params (string name, string value)[] env)
-    {
-        string[] saved = Array.ConvertAll(env, e => Environment.GetEnvironmentVariable(e.name));
-        try
-        {
-            foreach (var e in env)
-            {
-                Environment.SetEnvironmentVariable(e.name, e.value);
-            }
-            return HostRun.Run(script, data);
-        }
-        finally
-        {
-            for (int i = 0; i < env.Length; i++)
-            {
-                Environment.SetEnvironmentVariable(env[i].name, saved[i]);
-            }
-        }
-    }
-
     static string After(string output, string marker) => output.Substring(output.IndexOf(marker, StringComparison.Ordinal));
 
     [Fact]
@@ -88,13 +67,13 @@ public class AdsTests
     {
         string script = Script("wait 5", "tap StartEngineButton", "wait 6", "tap PauseButton", "tap PauseBanner");
 
-        string offline = RunWith(script, HostRun.NewDataFolder(), ("http_proxy", null), ("HTTP_PROXY", null));
+        string offline = HostRun.Run(script, null, "", 180, ("http_proxy", null), ("HTTP_PROXY", null));
         Assert.Contains("Banner Settings Error:", offline);
         Assert.Contains("Banner - Show - Pause - fake - 1", offline);
         Assert.Contains("OpenURL: market://details?id=org.example.city.taxi", offline);
 
         int port = BannerServer.Start();
-        string served = RunWith(script, HostRun.NewDataFolder(), ("http_proxy", "http://127.0.0.1:" + port), ("HTTP_PROXY", null));
+        string served = HostRun.Run(script, null, "", 180, ("http_proxy", "http://127.0.0.1:" + port), ("HTTP_PROXY", null));
         Assert.Contains("Banner Settings param: " + BannerServer.SettingsLine, served);
         Assert.DoesNotContain("Banner Error:", served);
         Assert.Contains("Banner - Show - Pause - served - 2", served);
@@ -125,8 +104,8 @@ public class AdsTests
     {
         string file = Path.Combine(HostRun.NewDataFolder(), "remote.txt");
         File.WriteAllText(file, "AggressiveAdTime=5\nAggressiveAdMinTime=3\nAggressiveAdTickCounter=-4\n");
-        string output = RunWith(Script("wait 5", "tap StartEngineButton", "drive 1 0", "wait 84", "state", "wait 10", "state"),
-            HostRun.NewDataFolder(), ("CITY2017_REMOTE_SETTINGS", file));
+        string output = HostRun.Run(Script("wait 5", "tap StartEngineButton", "drive 1 0", "wait 84", "state", "wait 10", "state"),
+            null, "", 180, ("CITY2017_REMOTE_SETTINGS", file));
 
         Assert.Contains("AggressiveAdTime: 5", output);
         Assert.Contains("FuelConsumption: 0", output);

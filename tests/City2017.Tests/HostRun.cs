@@ -17,7 +17,8 @@ public static class HostRun
         return folder;
     }
 
-    public static string Run(string script, string dataFolder = null, string options = "", int timeoutSeconds = 180)
+    // environment: variables set for the child only; a null value removes one.
+    public static string Run(string script, string dataFolder = null, string options = "", int timeoutSeconds = 180, params (string name, string value)[] environment)
     {
         ProcessStartInfo info = new ProcessStartInfo("dotnet")
         {
@@ -32,6 +33,17 @@ public static class HostRun
             info.ArgumentList.Add(option);
         }
         info.Environment["CITY2017_DATA_PATH"] = dataFolder ?? NewDataFolder();
+        foreach (var (name, value) in environment)
+        {
+            if (value == null)
+            {
+                info.Environment.Remove(name);
+            }
+            else
+            {
+                info.Environment[name] = value;
+            }
+        }
         using (Process process = Process.Start(info))
         {
             var output = process.StandardOutput.ReadToEndAsync();
