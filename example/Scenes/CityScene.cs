@@ -55,7 +55,7 @@ public static partial class CityScene
         Add<City2017Stats>(stats);
         Add<City2017HWStats>(stats);
         Add<City2017UserGamePlayStats>(stats);
-        mixers = new[] { "CityMixer", "HudMixer", "CarMixer" }.Select(n => Asset<AudioMixer>(n)).ToArray();
+        mixers = new[] { "CityMixer", "HudMixer", "CarMixer" }.Select(n => (AudioMixer)SceneKit.Asset(typeof(AudioMixer), n)).ToArray();
         FillEmpty(Add<City2017SoundManager>(Obj("Sounds", m), "cityMixer", mixers[0], "hudMixer", mixers[1], "carMixer", mixers[2]));
 
         BuildCar();
@@ -371,11 +371,4 @@ public static partial class CityScene
 
     // Every T in the hierarchy of the first one found (a part keeps its kind under one root).
     static T[] All<T>() where T : Component => Find<T>() is T one ? one.transform.root.GetComponentsInChildren<T>(true) : new T[0];
-
-    static T Asset<T>(string name) where T : UnityEngine.Object
-    {
-        T asset = (T)Activator.CreateInstance(typeof(T), true);
-        asset.name = name;
-        return asset;
-    }
 }

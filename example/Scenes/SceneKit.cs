@@ -181,10 +181,16 @@ public static class SceneKit
         }
         if (typeof(UnityEngine.Object).IsAssignableFrom(type) && !type.IsAbstract)
         {
-            UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(type, true);
-            asset.name = name;
-            return asset;
+            return Asset(type, name);
         }
         return null;
+    }
+
+    /// <summary>A blank asset (material, mixer, sprite...) of that type and name.</summary>
+    public static UnityEngine.Object Asset(Type type, string name)
+    {
+        UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(type, true);
+        asset.name = name;
+        return asset;
     }
 }
