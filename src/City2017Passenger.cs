@@ -50,7 +50,7 @@ public class City2017Passenger : MonoBehaviour
         // A v2 client still waiting is dropped 160 units behind the car, as bonuses and trash are,
         // so that a new one can come. Engine v1 clears its clients itself, and a bus client waits
         // at its stop (150 or more away) until the route clears it.
-        if (!done && City2017GameSwitch.GameIsEngineV2() && !GetComponentInParent<City2017BusRoutePoint>() && Vector3.Distance(transform.position, car.transform.position) > 160f)
+        if (!done && City2017GameSwitch.GameIsEngineV2() && Vector3.Distance(transform.position, car.transform.position) > 160f && !GetComponentInParent<City2017BusRoutePoint>())
         {
             done = true;
             City2017ClientMenager.DestroyWaitingClient(gameObject);
