@@ -18,6 +18,10 @@ public static class Program
             {
                 Host.EngineV2 = args[++i] != "v1";
             }
+            else if (args[i] == "--game" && i + 1 < args.Length)
+            {
+                Host.Game = (GameName)Enum.Parse(typeof(GameName), args[++i]);
+            }
             else if (args[i] == "--refresh" && i + 1 < args.Length)
             {
                 Screen.refreshRate = int.Parse(args[++i], CultureInfo.InvariantCulture);

@@ -46,7 +46,6 @@ public class City2017EngineSettings : MonoBehaviour
             default:
                 break;
         }
-        gameName = GameName.Bus_1;
     }
 
     static public GameName GetGameName()

@@ -193,10 +193,16 @@ public class City2017GUIStartCarSelect : MonoBehaviour
     public void ShowHome()
     {
         HideHud();
-        // In the non-V2 build the list stays the key's one that CheckAvaliableCars built.
+        // In the non-V2 build the list stays the key's one that CheckAvaliableCars built; a key
+        // may have opened a car since, and made it the player's.
         if (City2017GameSwitch.GameIsEngineV2())
         {
             UpdateAvaliableCars();
+        }
+        else
+        {
+            carUnlockedCount = key.GetUnlockedCarCount();
+            carId = carAvaliableNames.IndexOf(PlayerPrefs.GetString("Car_player_name"));
         }
         HideOldScreenComplete();
         Show();

@@ -43,7 +43,7 @@ public static partial class CityScene
     {
         Transform m = Obj("Managers").transform;
         City2017GameSwitch gameSwitch = Add<City2017GameSwitch>(Obj("GameSwitch", m), "isEngineV2", Host.EngineV2);
-        Add<City2017EngineSettings>(Obj("EngineSettings", m), "gameSwitch", gameSwitch);
+        Add<City2017EngineSettings>(Obj("EngineSettings", m), "gameSwitch", gameSwitch, "gameName", Host.Game);
         GameObject settings = Obj("Settings", m);
         Add<City2017Settings>(settings);
         Add<City2017UserSettings>(settings);

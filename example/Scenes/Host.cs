@@ -11,6 +11,7 @@ using UnityEngine.UI;
 public static class Host
 {
     public static bool EngineV2 = true;
+    public static GameName Game = GameName.Bus_1;
     public static string Identifier;
     public static readonly Dictionary<string, (Action press, Action release)> Holds = new Dictionary<string, (Action, Action)>();
 
@@ -194,6 +195,11 @@ public static class Host
             shown.Add("Summary");
         }
         Console.WriteLine("screens: " + string.Join(", ", shown));
+        // The player's car as the game keeps it, and the key screen's caption while it shows.
+        Console.WriteLine("car: " + PlayerPrefs.GetString("Car_player_name"));
+        City2017GUIKeyCaption caption = SceneKit.Find<City2017GUIKeyCaption>();
+        Text[] captions = caption != null ? new[] { (Text)SceneKit.Get(caption, "caption1Text"), (Text)SceneKit.Get(caption, "caption2Text") } : new Text[0];
+        Console.WriteLine("key: " + (captions.Any(t => t.color.a > 0f) ? string.Join(", ", captions.Select(t => t.text)) : "hidden"));
         // The living city: the hour, lit lamps, street NPC cars, pedestrians, bonuses, trash; then each 2018 traffic car.
         City2017DayNightCycle cycle = SceneKit.Find<City2017DayNightCycle>();
         City2017StreetLamp[] lamps = UnityEngine.Object.FindObjectsOfType<City2017StreetLamp>();

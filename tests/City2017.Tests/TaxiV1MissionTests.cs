@@ -1,7 +1,8 @@
-// Engine v1 missions (issue 9). The game as built is the bus game (City2017EngineSettings ends on
-// Bus_1), so a picked-up call makes a bus client at a stop; the call, route, clock, GO sign,
-// wrong-way sign and the fail paths are the v1 mission's own. Rule tests: the clock's time and
-// label, and when a call may ring.
+// Engine v1 missions (issues 9 and 17). Without --game the game is the bus game, so a picked-up
+// call makes a bus client at a stop; the call, route, clock, GO sign, wrong-way sign and the fail
+// paths are the v1 mission's own. The taxi game (--game Taxi_1) has the client wait at a junction
+// and gives a key part for each drop-off. Rule tests: the clock's time and label, and when a call
+// may ring.
 using System;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -65,6 +66,26 @@ public class TaxiV1MissionTests
         // Running the client over fails at once; the ad follows 1 s later.
         at = After(output, "ShowTicket Time", After(output, "> enter ClientV1NPC", at));
         Assert.True(After(output, "> wait 1", at) < After(output, "ShowFullScreenAd: Client - Fail", at));
+    }
+}
+
+public class TaxiGameV1Test
+{
+    // The stand-in taxi gains 12 km/h a second up to 100: the client waits by the junction 400
+    // ahead, 100 to the right; from there the ride ends at the junction 300 further on.
+    internal const string ToDropOff = "wait 5\ntap StartEngineButton\nwait 15\ntap CallPickUpButton\nwait 6\nstate\n"
+        + "drive 1 0\nexit HomeSpot\nwait 16.5\ndrive -1 0\nwait 3\ndrive 0 0\nwait 1\nenter ClientSpotV1(Clone)\nwait 80\n"
+        + "drive 1 0\nwait 15\ndrive -1 0\nwait 3\ndrive 0 0\nwait 1\nexit ClientSpotV1(Clone)\nenter ClientSpotV1(Clone)\n";
+
+    [Fact]
+    public void ClientPickedUpAtAJunctionAndDroppedOffGivesTheFirstKeyPartThenTheNextCall()
+    {
+        string output = HostRun.Run(ToDropOff + "wait 9\nstate\nwait 20\nstate\n", null, "--engine v1 --game Taxi_1");
+
+        HostRun.InOrder(output, "CreateClient", "SetClientOnPosition", "screens: HUD", "Clock, Go", "Passenger GoToCar", "Passenger in car", "SetSpotOnMeta",
+            "SetRoadLineSettings", "GetOutOfTheCar", "key: Key to your new car, part 1 of 5", "Call, ");
+        Assert.DoesNotContain("error:", output);
+        Assert.DoesNotContain("ShowTicket", output);
     }
 }
 
