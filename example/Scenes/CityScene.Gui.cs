@@ -50,11 +50,13 @@ public static partial class CityScene
         Btn("PauseButton", left, () => pauseControl.TurnOnPause());
         GameObject steerLeft = Img("SteerLeftAxis", left).gameObject, steerRight = Img("SteerRightAxis", left).gameObject;
         GameObject speedLimit = Btn("SpeedLimitButton", right, hud.SpeedLimitClick);
+        Btn("HornButton", right, () => car.GetComponent<City2017CarAudio>().PlayHorn());
         GameObject gas = Img("SpeedForwardAxis", right).gameObject, reverse = Img("SpeedBackwardAxis", right).gameObject, nitro = Img("NitroButton", right).gameObject, brake = Img("BrakeButton", right).gameObject;
         foreach (GameObject axis in new[] { steerLeft, steerRight, gas, reverse })
         {
             axis.AddComponent<DpadAxis>();
         }
+        gas.AddComponent<HostDriveAxis>();
         nitro.AddComponent<SimpleButton>();
         brake.AddComponent<SimpleButton>();
         GameObject ticket = UI("Ticket", hudGo.transform);

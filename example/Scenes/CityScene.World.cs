@@ -102,8 +102,7 @@ public static partial class CityScene
         for (int i = 1; i <= 2; i++)
         {
             GameObject spot = WTrigger(WPut("ShopCar" + i + "Spot", wStations, -20, 240 + 20 * i));
-            wShopCars.Add(SceneKit.Add<City2017CarCovered>(spot, "price", 5000f * i, "carSpeed", 3f, "carFuel", 3f, "carCondition", 3f,
-                "carTransform", WObj("ShopCar" + i + "Stand", spot, -5, 0, 0), "pin", WObj("ShopCar" + i + "Pin", spot)));
+            wShopCars.Add(SceneKit.Add<City2017CarCovered>(spot, "carTransform", WObj("ShopCar" + i + "Stand", spot, -5, 0, 0), "pin", WObj("ShopCar" + i + "Pin", spot)));
             WCarLink(wShopCars[i - 1]);
             WPin("ShopCar" + i + "GpsPin", spot, PinType.shop);
         }
@@ -228,7 +227,8 @@ public static partial class CityScene
         WSet<City2017CarManager>("homeSpot", wHome);
         City2017CarManager carManager = SceneKit.Find<City2017CarManager>();
 
-        // Covered cars offer the cars after the first of the car manager's list.
+        // Each covered car needs a code name (its Start drops a spot without one); the shop it
+        // opens starts on the player's current car.
         CarShopPrefab[] cars = carManager != null ? SceneKit.Get(carManager, "carPrefabNames") as CarShopPrefab[] : null;
         for (int i = 0; i < wShopCars.Count; i++)
         {

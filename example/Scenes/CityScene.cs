@@ -206,7 +206,7 @@ public static partial class CityScene
         Add<GameChangeCameraSettings>(car, "cameraPositionTransform", camPosition, "cameraTargetTransform", camTarget);
         Add<GameChangeCarSettings>(car, "carRigidbody", rigidbody, "vehicleControl", vc);
 
-        // Cockpit: interior camera, model per game, hands, steering wheel, dashboard clocks, mirror.
+        // Cockpit: interior camera, model per game, hands, steering wheel, mirror.
         GameObject camIn = Obj("CameraInside", c, new Vector3(-0.35f, 1.2f, 0f), false);
         Add<Camera>(camIn);
         Transform cockpit = Obj("Cockpit", c).transform;
@@ -215,7 +215,6 @@ public static partial class CityScene
             "cockpitPositionTaxi", Vector3.zero, "cockpitPositionBus", new Vector3(0f, 0.8f, 4.2f));
         Add<hands>(Obj("Hands", cockpit));
         Add<CarSteeringWheel>(Obj("SteeringWheel", cockpit, new Vector3(-0.35f, 0.9f, 0.5f)));
-        FillEmpty(Add<City2017CarClocks>(Obj("Clocks", cockpit, new Vector3(-0.35f, 0.95f, 0.7f))));
         GameObject mirrorCamera = Obj("MirrorCamera", cockpit, new Vector3(0f, 1.4f, 0.8f));
         Add<Camera>(mirrorCamera);
         Add<Mirror>(Obj("Mirror", cockpit, new Vector3(0f, 1.4f, 0.8f)), "mirrorCam", mirrorCamera.transform, "playerCam", camIn.transform);
@@ -297,6 +296,8 @@ public static partial class CityScene
     {
         GameObject camGui = Obj("CameraGUI", m);
         Add<Camera>(camGui);
+        // The dashboard clocks are a screen piece in front of the GUI camera (City2017GUI3D slides them).
+        FillEmpty(Add<City2017CarClocks>(Obj("Clocks", camGui.transform, new Vector3(0f, -0.23f, 0.286f))));
         Transform c = car.transform;
         Add<City2017CameraMenager>(Obj("Cameras", m), "cameraOutside", Child(car, "CameraOutside"), "cameraInside", Child(car, "CameraInside"), "cameraGUI", camGui,
             "cameraOutsideItems", new GameObject[0], "cameraInsideItems", new GameObject[0], "cameraGUIItems", new GameObject[0],

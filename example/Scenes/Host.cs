@@ -54,7 +54,7 @@ public static class Host
     }
 
     // Object names may hold spaces ("Invisible Wall"): a name is the rest of the line, less a
-    // trailing number for `hit` and, for `enter`/`exit`, less a trailing car collider name.
+    // trailing number for `hit` and, for `enter`/`exit`, less a trailing name of the collider that enters.
     static void Execute(string[] a)
     {
         string cmd = a[0].ToLowerInvariant(), rest = string.Join(" ", a.Skip(1));
@@ -77,6 +77,11 @@ public static class Host
                 PlayerLoop.Run(Num(a[1]));
                 return;
             case "drive":
+                // The input comes from the HUD's axes (HostDriveAxis lets it go when they hide).
+                if (!Named("SpeedForwardAxis").activeInHierarchy)
+                {
+                    throw new ArgumentException("the HUD's drive controls are not shown");
+                }
                 VehicleControl vc = Car().GetComponent<VehicleControl>();
                 vc.accel = Num(a[1]);
                 vc.steer = Num(a[2]);
@@ -115,10 +120,20 @@ public static class Host
                     rest = string.Join(" ", a.Skip(1).Take(a.Length - 2));
                 }
                 GameObject target = Shown(rest);
+                Collider[] colliders = target.GetComponents<Collider>();
+                if (cmd == "enter" && colliders.Length > 0 && colliders.All(c => !c.enabled))
+                {
+                    throw new ArgumentException(rest + " has no enabled collider");
+                }
                 target.SendMessage(cmd == "enter" ? "OnTriggerEnter" : "OnTriggerExit", CarCollider(target, collider), SendMessageOptions.DontRequireReceiver);
                 break;
             case "hit":
                 GameObject other = Named(string.Join(" ", a.Skip(1).Take(a.Length - 2)));
+                Collider[] solid = other.GetComponents<Collider>();
+                if (solid.Length > 0 && solid.All(c => c.isTrigger))
+                {
+                    throw new ArgumentException(other.name + " has only trigger colliders");
+                }
                 GameObject car = Car();
                 Vector3 velocity = car.transform.forward * Num(a[a.Length - 1]);
                 car.SendMessage("OnCollisionEnter", new Collision(other, velocity), SendMessageOptions.DontRequireReceiver);
@@ -138,13 +153,15 @@ public static class Host
     }
 
     // Spot triggers test the car's body collider (tagged "Player", below the VehicleControl); the
-    // street NPC spawns look for the wide "CarViewCollider". A third argument names another child.
+    // street NPC spawns look for the wide "CarViewCollider". A third argument names another child,
+    // or another object's collider (a traffic car's body entering the bumper of the car behind).
     static Collider CarCollider(GameObject target, string name)
     {
         GameObject car = Car();
         name = name ?? (target.GetComponent<NPCStreetSpawn>() != null ? CityScene.CarViewColliderName : null);
         Collider found = car.GetComponentsInChildren<Collider>(true).FirstOrDefault(c => name == null ? c.gameObject.tag == "Player" : c.gameObject.name == name);
-        return found != null ? found : throw new ArgumentException("the car has no collider " + name);
+        found = found ?? (name != null ? Find(name)?.GetComponent<Collider>() : null);
+        return found != null ? found : throw new ArgumentException("no collider " + name);
     }
 
     // An active object of that name (scene objects and copies made at run time), else a held one.
@@ -195,6 +212,11 @@ public static class Host
             shown.Add("Summary");
         }
         Console.WriteLine("screens: " + string.Join(", ", shown));
+        // The camera, and the dashboard clocks' needles (speed, fuel, condition) and fuel lamp.
+        Console.WriteLine("camera: " + Read(() => City2017CameraMenager.CameraInside() ? "inside" : "outside"));
+        City2017CarClocks clocks = SceneKit.Find<City2017CarClocks>();
+        Console.WriteLine("clocks: " + (clocks == null ? "n/a" : "speed " + Fmt((float)SceneKit.Get(clocks, "speed")) + ", fuel " + Fmt((float)SceneKit.Get(clocks, "fuel"))
+            + ", condition " + Fmt((float)SceneKit.Get(clocks, "condition")) + ", fuel lamp " + (((GameObject)SceneKit.Get(clocks, "fuelLedIndicator")).activeSelf ? "on" : "off")));
         // The player's car as the game keeps it, and the key screen's caption while it shows.
         Console.WriteLine("car: " + PlayerPrefs.GetString("Car_player_name"));
         City2017GUIKeyCaption caption = SceneKit.Find<City2017GUIKeyCaption>();
@@ -222,6 +244,19 @@ public static class Host
         catch (Exception)
         {
             return "n/a";
+        }
+    }
+}
+
+// The HUD's drive axes: a held input lets go when they hide, as a finger on a hidden control does.
+public class HostDriveAxis : MonoBehaviour
+{
+    void OnDisable()
+    {
+        VehicleControl vc = FindObjectsOfType<VehicleControl>().FirstOrDefault(v => v.gameObject.tag == "Player");
+        if (vc != null)
+        {
+            vc.accel = vc.steer = 0f;
         }
     }
 }

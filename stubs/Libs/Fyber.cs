@@ -1,5 +1,6 @@
 // Stand-in for the Fyber ad SDK (FyberPlugin): no network. A request reports its ad available on the
-// next frame; starting an ad reports started, then finished with CLOSE_FINISHED on the frames after.
+// next frame; starting an ad reports started, then finished with CLOSE_FINISHED on the frames after,
+// or CLOSE_ABORTED when the device's back key (Escape) is down while it shows.
 // Each SDK action prints one line. Called members only.
 using System;
 using System.Collections.Generic;
@@ -67,8 +68,9 @@ namespace FyberPlugin
             Fyber.Later(() => { Debug.Log("Fyber: " + Fyber.Name(f) + " started"); FyberCallback.AdStarted?.Invoke(this); });
             Fyber.Later(() =>
             {
-                Debug.Log("Fyber: " + Fyber.Name(f) + " finished CLOSE_FINISHED");
-                FyberCallback.AdFinished?.Invoke(new AdResult { AdFormat = f, Status = AdStatus.OK, Message = "CLOSE_FINISHED" });
+                string message = Input.GetKeyDown(KeyCode.Escape) ? "CLOSE_ABORTED" : "CLOSE_FINISHED";
+                Debug.Log("Fyber: " + Fyber.Name(f) + " finished " + message);
+                FyberCallback.AdFinished?.Invoke(new AdResult { AdFormat = f, Status = AdStatus.OK, Message = message });
             });
         }
 

@@ -19,14 +19,19 @@ public class AdsTests
     [Fact]
     public void RewardedAdRepairsTheBrokenCarAtTheAssistanceScreenForFree()
     {
-        string hits = string.Concat(System.Linq.Enumerable.Repeat("hit TrafficCar1Body 100\n", 11));
-        string output = HostRun.Run("wait 5\ntap StartEngineButton\nwait 30\n" + hits + "wait 2\nstate\nwait 2\ntap AssistanceAdButton\nwait 2\nstate\n");
+        string hits = string.Concat(System.Linq.Enumerable.Repeat("hit StreetLamp1 100\n", 11));
+        string output = HostRun.Run("wait 5\ntap StartEngineButton\nwait 30\n" + hits + "wait 2\nstate\nwait 2\ntap AssistanceAdButton\nkey Escape\nwait 2\nstate\n"
+            + "tap AssistanceAdButton\nwait 2\nstate\n");
 
         Assert.Contains("Fyber: started for app", output);
         Assert.Contains("FyberCore: OnAdAvailable: INTERSTITIAL", output);
         Assert.Contains("FyberCore: OnAdAvailable: REWARDED_VIDEO", output);
         Assert.Matches(new Regex("car status: Broken\\s+engine status: Off(.|\\n)*screens: .*Assistance"), output);
-        string afterAd = After(output, "> tap AssistanceAdButton");
+        // The ad closed early with the back key gives nothing, and the screen stays.
+        string closed = After(output, "> key Escape");
+        Assert.Contains("Fyber: rewarded video finished CLOSE_ABORTED", closed);
+        Assert.Matches(new Regex("Assistance - RewardedAd - InComplete(.|\n)*condition: 0 of 100(.|\n)*car status: Broken(.|\n)*screens: .*Assistance"), closed);
+        string afterAd = After(closed, "> tap AssistanceAdButton");
         Assert.Contains("Fyber: rewarded video shown", afterAd);
         Assert.Contains("Analytics: Screen - Assistance - RewardedAd - Complete", afterAd);
         Assert.Contains("wallet: 1500\n", afterAd);

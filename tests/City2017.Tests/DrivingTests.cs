@@ -14,8 +14,9 @@ public class DrivingTest
     [Fact]
     public void CarRunsDryGetsAssistanceAndIsRefuelledFor1000()
     {
-        string output = HostRun.Run("wait 5\ntap StartEngineButton\nwait 6\ndrive 1 0\nwait 2\nhit TrafficCar1Body 60\nhit Invisible Wall 60\nstate\n"
-            + "wait 500\nstate\ndrive 0 0\nwait 20\nstate\ntap AssistancePayButton\nwait 1\nstate\ntap RespawnButton\n");
+        // The aggressive ad (after 270 s) hides the HUD, which lets the gas go: it is pressed again.
+        string output = HostRun.Run("wait 5\ntap StartEngineButton\nwait 6\ndrive 1 0\nwait 2\nhit StreetLamp1 60\nhit Invisible Wall 60\nstate\n"
+            + "wait 280\ndrive 1 0\nwait 220\nstate\ndrive 1 0\nwait 20\nstate\ntap AssistancePayButton\nwait 1\nstate\ntap RespawnButton\n");
         string[] states = output.Split("> state");
 
         Assert.Contains("collision.gameObject.name Invisible Wall", states[0]);
@@ -25,6 +26,10 @@ public class DrivingTest
         Assert.Contains("engine status: Off", states[2]);
         Assert.DoesNotContain("HUD", Screens(states[2]));
         Assert.Contains("Screen - Assistance - Show - NoFuel", states[2]);
+        // Outside, the dashboard clocks still read the empty tank; the hidden HUD lets the gas go.
+        Assert.Matches(new Regex("camera: outside\nclocks: .*fuel lamp on"), states[2]);
+        Assert.Contains("error: drive 1 0: the HUD's drive controls are not shown", states[2]);
+        Assert.Contains("speed: 0\n", states[3]);
         Assert.Contains("Assistance", Screens(states[3]));
         Assert.Contains("car status: Run", states[4]);
         Assert.True(float.Parse(Regex.Match(states[4], "fuel: (\\S+)").Groups[1].Value, CultureInfo.InvariantCulture) > 79.8f, states[4]);

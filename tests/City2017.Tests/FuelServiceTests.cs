@@ -40,7 +40,7 @@ public class FuelServiceJobTests
     [Fact]
     public void GarageRepairsToFullForFivePerMissingPoint()
     {
-        string output = HostRun.Run(Start + "hit TrafficCar1Body 60\nhit TrafficCar1Body 60\nhit TrafficCar1Body 30\nwait 1\n"
+        string output = HostRun.Run(Start + "hit StreetLamp1 60\nhit StreetLamp1 60\nhit StreetLamp1 30\nwait 1\n"
             + "enter ServiceSpot\nwait 4\nstate\ntap ServicePayButton\nwait 3\nstate\nexit ServiceSpot\n");
 
         Assert.Contains("StartService", output);
@@ -58,7 +58,7 @@ public class FuelServiceJobTests
     [Fact]
     public void ExitCostsNothingAndTheAdPaysTheBill()
     {
-        string output = HostRun.Run(Start + "drive 1 0\nwait 20\n" + Stop + "hit TrafficCar1Body 60\nhit TrafficCar1Body 60\nstate\n"
+        string output = HostRun.Run(Start + "drive 1 0\nwait 20\n" + Stop + "hit StreetLamp1 60\nhit StreetLamp1 60\nstate\n"
             + "enter FuelPump1Spot\nwait 1\ntap FuelExitButton\nwait 1\nstate\nexit FuelPump1Spot\nenter FuelPump1Spot\nwait 1\n"
             + "press FuelPumpButton\nwait 0.5\nrelease FuelPumpButton\ntap FuelPumpPayButton\nwait 3\ntap FuelAdButton\nwait 1\nstate\nexit FuelPump1Spot\n"
             + "enter ServiceSpot\nwait 4\ntap ServiceExitButton\nwait 2\nstate\nexit ServiceSpot\nenter ServiceSpot\nwait 4\ntap ServiceAdButton\nwait 3\nstate\n");

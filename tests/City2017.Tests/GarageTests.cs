@@ -13,9 +13,9 @@ public class GarageTest
     {
         string data = HostRun.NewDataFolder();
         string output = HostRun.Run("wait 5\ntap StartEngineButton\nwait 6\ndrive 1 0\nwait 2\nexit HomeSpot\nwait 8\n" +
-            "enter ShopCar1Spot\nwait 0.5\nexit ShopCar1Spot\nstate\ndrive -1 0\nwait 3\ndrive 0 0\nenter ShopCar1Spot\nwait 2\ndrive 1 0\nwait 1\nstate\n" +
+            "enter ShopCar1Spot\nwait 0.5\nexit ShopCar1Spot\nstate\ndrive -1 0\nwait 3\ndrive 0 0\nenter ShopCar1Spot\nwait 3\nstate\n" +
             "tap ShopNextButton\nwait 2\ntap ShopBuyButton\ntap MoneyPanelButton\ntap MoneyAddButton\ntap MoneyAddButton\ntap MoneyAddButton\ntap MoneyAddButton\n" +
-            "tap ShopBuyButton\nwait 2\nstate\nexit ShopCar1Spot\ndrive 0 0\nenter HomeSpot\nwait 3\ntap NextCarButton\nwait 3\ntap StartEngineButton\nwait 6\nstate\n", data);
+            "tap ShopBuyButton\nwait 2\ndrive 1 0\nwait 1\nstate\nexit ShopCar1Spot\ndrive 0 0\nenter HomeSpot\nwait 3\ntap NextCarButton\nwait 3\ntap StartEngineButton\nwait 6\nstate\n", data);
 
         string[] states = Regex.Split(output, "^> state$", RegexOptions.Multiline);
         Assert.DoesNotContain("CarShop Show", states[0]);

@@ -22,8 +22,9 @@ public class LivingCityTests
     {
         // TrafficCar1 is on the curve out of Ring1Point4 when the player hits it, so the curve's end
         // stays reserved; TrafficCar2, one segment behind, stops at Ring1Point4. TrafficCar3 waits
-        // while the player stands in front of it.
-        string output = HostRun.Run("wait 4.3\nstate\nenter TrafficCar1Body\nenter TrafficCar3PlayerDetector\nwait 8\nstate\nexit TrafficCar3PlayerDetector\nwait 4\nstate\n");
+        // while the player stands in front of it. TrafficCar2's bumper seeing the broken car pauses it.
+        string output = HostRun.Run("wait 4.3\nstate\nenter TrafficCar1Body\nenter TrafficCar3PlayerDetector\nwait 8\nstate\nexit TrafficCar3PlayerDetector\nwait 4\nstate\n"
+            + "enter TrafficCar2Bumper TrafficCar1BodyCollider\nwait 1\nstate\nexit TrafficCar2Bumper TrafficCar1BodyCollider\nwait 4\nstate\n");
         string[] traffic = Lines(output, "traffic");
 
         Assert.Contains("TrafficCar1 moving at Ring1Point4", traffic[0]);
@@ -32,6 +33,8 @@ public class LivingCityTests
         Assert.Contains("TrafficCar3 paused", traffic[1]);
         Assert.Contains("TrafficCar3 moving", traffic[2]);
         Assert.Contains("TrafficCar2 stopped at Ring1Point4", traffic[2]);
+        Assert.Contains("TrafficCar2 paused", traffic[3]);
+        Assert.Contains("TrafficCar2 stopped at Ring1Point4", traffic[4]);
     }
 
     [Fact]
@@ -51,12 +54,14 @@ public class LivingCityTests
     [Fact]
     public void HittingAPedestrianFinesThePlayerWithATicket()
     {
-        string output = HostRun.Run(Start + "state\nenter Pavement1\nstate\nenter Man(Clone)\nwait 1.5\nstate\nenter Pavement2\nwait 1\nstate\n");
+        string output = HostRun.Run(Start + "state\nenter Pavement1\nstate\nenter Man(Clone)\nwait 1.5\nenter Man(Clone)\nstate\nenter Pavement2\nwait 1\nstate\n");
         string[] wallet = Lines(output, "wallet"), city = Lines(output, "city"), screens = Lines(output, "screens");
 
         Assert.Contains("walkers 0,", city[0]);
         Assert.Contains("walkers 2,", city[1]);
         Assert.Contains("City2017NPC Death: Man(Clone)", output);
+        // The walker knocked down has its collider off: no second trigger, no second fine.
+        Assert.Contains("error: enter Man(Clone): Man(Clone) has no enabled collider", output);
         Assert.Equal(Num(wallet[0]) - City2017Settings.NPC_PUNISHMENT, Num(wallet[2]));
         Assert.DoesNotContain("Ticket", screens[1].Split(", "));
         Assert.Contains("Ticket", screens[2].Split(", "));

@@ -38,7 +38,7 @@ public class TaxiV1MissionTests
         Assert.Contains("Call,", Screens(output, at));
         at = After(output, "> tap CallPickUpButton", at);
         at = After(output, "CreateWaitingClient", at);
-        Assert.Matches(new Regex(@"GetDistance\(\) 600[.\d]*  time: 90\.0"), output.Substring(at));
+        Assert.Matches(new Regex(@"GetDistance\(\) 200[.\d]*  time: 30\.0"), output.Substring(at));
         string route = Screens(output, After(output, "> wait 6", at));
         Assert.DoesNotContain("Call,", route);
         Assert.Contains("Clock, Go", route);
@@ -49,16 +49,16 @@ public class TaxiV1MissionTests
     [Fact]
     public void MissedCallTimeOutAndRunOverClientFailWithTicketAndAd()
     {
-        string output = HostRun.Run(Start + "wait 9\nwait 15\nwait 5\nwait 10\nstate\ntap CallPickUpButton\nwait 94\nstate\nwait 3\nstate\n"
+        string output = HostRun.Run(Start + "wait 9\nwait 15\nwait 5\nwait 10\nstate\ntap CallPickUpButton\nwait 34\nstate\nwait 3\nstate\n"
             + "wait 11\ntap CallPickUpButton\nwait 6\nenter ClientV1NPC\nwait 1\nstate\n", null, "--engine v1");
 
         // A missed call: the ad comes 5 s after the 15 s of ringing, and the next call after the break.
         int at = After(output, "ShowFullScreenAd: Call - Time - Out", After(output, "> wait 5", 0));
         Assert.Contains("Call,", Screens(output, After(output, "> wait 10", at)));
-        // The clock (90 s from 5 s after the pick-up) runs out: the fail ticket and the ad.
-        at = After(output, "> wait 94", at);
+        // The clock (30 s from 5 s after the pick-up) runs out: the fail ticket and the ad.
+        at = After(output, "> wait 34", at);
         Assert.Contains("Clock", Screens(output, at));
-        at = After(output, "> wait 3", at);
+        at = After(output, "> wait 3\n", at);
         Assert.True(After(output, "ShowTicket Time", at) < After(output, "ShowFullScreenAd: Client - Time out", at));
         string failed = Screens(output, at);
         Assert.Contains("FailTicket", failed);

@@ -75,18 +75,19 @@ namespace UnityEngine
         {
             get
             {
-                // Rotation matrix entries of R = Ry * Rx * Rz.
-                float r12 = 2 * (y * z - w * x), r10 = 2 * (x * y + w * z), r11 = 1 - 2 * (x * x + z * z);
-                float r02 = 2 * (x * z + w * y), r22 = 1 - 2 * (x * x + y * y);
-                float r00 = 1 - 2 * (y * y + z * z), r20 = 2 * (x * z - w * y);
-                float cx = MathF.Sqrt(r10 * r10 + r11 * r11), ex = MathF.Atan2(-r12, cx), ey, ez;
-                if (cx > 1e-3f) { ey = MathF.Atan2(r02, r22); ez = MathF.Atan2(r10, r11); }
-                else { ey = MathF.Atan2(-r20, r00); ez = 0; }
-                return new Vector3(Positive(ex * Mathf.Rad2Deg), Positive(ey * Mathf.Rad2Deg), Positive(ez * Mathf.Rad2Deg));
+                // Rotation matrix entries of R = Ry * Rx * Rz, in double so that a whole angle reads back whole.
+                double x = this.x, y = this.y, z = this.z, w = this.w;
+                double r12 = 2 * (y * z - w * x), r10 = 2 * (x * y + w * z), r11 = 1 - 2 * (x * x + z * z);
+                double r02 = 2 * (x * z + w * y), r22 = 1 - 2 * (x * x + y * y);
+                double r00 = 1 - 2 * (y * y + z * z), r20 = 2 * (x * z - w * y);
+                double cx = Math.Sqrt(r10 * r10 + r11 * r11), ex = Math.Atan2(-r12, cx), ey, ez;
+                if (cx > 1e-3) { ey = Math.Atan2(r02, r22); ez = Math.Atan2(r10, r11); }
+                else { ey = Math.Atan2(-r20, r00); ez = 0; }
+                return new Vector3(Positive(ex * 180 / Math.PI), Positive(ey * 180 / Math.PI), Positive(ez * 180 / Math.PI));
             }
             set { this = Euler(value); }
         }
-        static float Positive(float a) { a %= 360; if (a < 0) a += 360; return a >= 360 ? 0 : a; }
+        static float Positive(double a) { a %= 360; if (a < 0) a += 360; float f = (float)a; return f >= 360 ? 0 : f; }
 
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
