@@ -146,9 +146,11 @@ public static class Host
     static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
     // The player's car: the object tagged "Player" that drives; the car manager may have rebuilt it.
+    internal static VehicleControl PlayerControl() => UnityEngine.Object.FindObjectsOfType<VehicleControl>().FirstOrDefault(v => v.gameObject.tag == "Player");
+
     static GameObject Car()
     {
-        VehicleControl vc = UnityEngine.Object.FindObjectsOfType<VehicleControl>().FirstOrDefault(v => v.gameObject.tag == "Player");
+        VehicleControl vc = PlayerControl();
         return vc != null ? vc.gameObject : throw new InvalidOperationException("no player car");
     }
 
@@ -253,7 +255,7 @@ public class HostDriveAxis : MonoBehaviour
 {
     void OnDisable()
     {
-        VehicleControl vc = FindObjectsOfType<VehicleControl>().FirstOrDefault(v => v.gameObject.tag == "Player");
+        VehicleControl vc = Host.PlayerControl();
         if (vc != null)
         {
             vc.accel = vc.steer = 0f;
