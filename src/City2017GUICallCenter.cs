@@ -29,6 +29,8 @@ public class City2017GUICallCenter : MonoBehaviour {
 
 	[SerializeField] private CallCenterAction action;
 
+	private Coroutine hideCoroutine;
+
 	void Start() {
 		action = CallCenterAction.Idle;
 	}
@@ -39,12 +41,15 @@ public class City2017GUICallCenter : MonoBehaviour {
 	/// </summary>
 	public void SetAction(CallCenterAction _action, float delayTime = 0.0f, float hideDelayTime = 0.0f) {
 		HideAll();
-		// Earlier coroutines are not stopped, so a pending hide from a previous call can clear
-		// this action early.
 		StartCoroutine(SetActionDelay(_action, delayTime));
 
+		// A new timed action replaces the pending hide of an earlier one, so that hide can't
+		// clear this action early.
 		if (hideDelayTime > 0.0f) {
-			StartCoroutine(HideAllDelay(_action, delayTime + hideDelayTime));
+			if (hideCoroutine != null) {
+				StopCoroutine(hideCoroutine);
+			}
+			hideCoroutine = StartCoroutine(HideAllDelay(_action, delayTime + hideDelayTime));
 		}
 	}
 

@@ -82,8 +82,8 @@ public class City2017GUIFuel : MonoBehaviour
         yPosition = centerPanel.transform.position.y;
         walletLabel.GetComponent<Text>().text = "$ " + City2017DataStore.GetWallet().ToString("#,###0");
         // Drops the banner below its resting place by 135 units per 540 screen pixels, e.g. 270 on
-        // a 1080-pixel screen; ShowSummary moves it back up by the same amount, so the two must
-        // change together.
+        // a 1080-pixel screen; ShowSummary, or ExitClick when the bill is never shown, moves it back
+        // up by the same amount, so they must change together.
         bottomBanner.transform.position = new Vector3(bottomBanner.transform.position.x, (bottomBanner.transform.position.y) - (135f * Screen.currentResolution.height / 540f), 0);
         // A zero-duration fade hides the backdrop at once so ShowSummary can fade it in from
         // transparent.
@@ -152,6 +152,7 @@ public class City2017GUIFuel : MonoBehaviour
 
         City2017SoundManager.PlayButtonSound1();
         HidePanel();
+        bottomBanner.transform.position = new Vector3(bottomBanner.transform.position.x, (bottomBanner.transform.position.y) + (135f * Screen.currentResolution.height / 540f), 0);
         City2017GameCore.StartRefuelingPump();
         if (cameraInside)
         {

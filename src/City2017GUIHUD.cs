@@ -62,12 +62,17 @@ public class City2017GUIHUD : MonoBehaviour
         leftButtons.GetComponent<RectTransform>().localPosition = leftPositionHide; 
         rightButtons.GetComponent<RectTransform>().localPosition = rightPositionHide;
 
-        // Nothing here turns the arrow buttons back on, so after a wheel Show they stay hidden.
         if (sterringType == City2017UserSteeringType.Wheel)
         {
             leftButton.SetActive(false);
             rightButton.SetActive(false);
             wheel.SetActive(true);
+        }
+        else
+        {
+            leftButton.SetActive(true);
+            rightButton.SetActive(true);
+            wheel.SetActive(false);
         }
 
         gameObject.SetActive(true);

@@ -146,6 +146,7 @@ public class City2017GUIService : MonoBehaviour
         rightPanel.SetActive(false);
         bottomBanner.SetActive(false);
         closeButton.SetActive(false);
+        CancelInvoke("ShowCloseButton");
 
         // Condition is restored before money is taken, and the free path takes no money.
         City2017CarSettings.SetConditionPercent(1f);
@@ -182,6 +183,7 @@ public class City2017GUIService : MonoBehaviour
         rightPanel.SetActive(false);
         bottomBanner.SetActive(false);
         closeButton.SetActive(false);
+        CancelInvoke("ShowCloseButton");
 
         backImage.DOFade(1, 0.5f);
 

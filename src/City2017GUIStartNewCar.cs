@@ -46,7 +46,7 @@ public class City2017GUIStartNewCar : MonoBehaviour
 
     public void Reset()
     {
-        top.GetComponent<RectTransform>().localPosition = new Vector3(-City2017Resoultion.GetScreenProjectWidth() / 2 - down.GetComponent<RectTransform>().rect.width / 2, top.GetComponent<RectTransform>().localPosition.y, 0);
+        top.GetComponent<RectTransform>().localPosition = new Vector3(-City2017Resoultion.GetScreenProjectWidth() / 2 - top.GetComponent<RectTransform>().rect.width / 2, top.GetComponent<RectTransform>().localPosition.y, 0);
         down.GetComponent<RectTransform>().localPosition = new Vector3(City2017Resoultion.GetScreenProjectWidth() / 2 + down.GetComponent<RectTransform>().rect.width / 2, down.GetComponent<RectTransform>().localPosition.y, 0);
     }
 

@@ -102,7 +102,7 @@ public class City2017GUISummaryV2Part : MonoBehaviour
     public void ShowProgress()
     {
         // The bar fills to this fraction of its max.
-        var progress = progressValue / progressMaxValue;
+        var progress = progressValue == 0 ? 0 : progressValue / progressMaxValue;
         barImage.DOFillAmount(progress, barTime).SetDelay(barDelay).OnUpdate(ProgressUpdate).OnComplete(ProgressComplete);
     }
 
@@ -118,7 +118,7 @@ public class City2017GUISummaryV2Part : MonoBehaviour
         // "1 x 100" with multiplier 100.
         var f1 = barImage.fillAmount;
         var f2 = progressValue / progressMaxValue;
-        var value = progressValue * f1 / f2;
+        var value = progressValue == 0 ? 0 : progressValue * f1 / f2;
         if (multiplier == 0)
         {
             barLabelText.text = ((int)value) + "";

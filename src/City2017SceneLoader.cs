@@ -44,9 +44,8 @@ public class City2017SceneLoader : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        // This smooths the time since startup, not the frame time, and the line after the if
-        // overwrites fps every frame.
-        deltaTime += (Time.realtimeSinceStartup - deltaTime) * .1f;
+        // This smooths the frame time. The line after the if overwrites fps every frame.
+        deltaTime += (Time.unscaledDeltaTime - deltaTime) * .1f;
         fpsCounter += 1;
         fpsTemp += deltaTime;
         if (fpsCounter == 10)

@@ -214,6 +214,8 @@ public static class Host
             shown.Add("Summary");
         }
         Console.WriteLine("screens: " + string.Join(", ", shown));
+        // The fuel and service screens' bottom banners: a visit lowers one, its summary raises it again.
+        Console.WriteLine("banners: fuel " + BannerY<City2017GUIFuel>() + ", service " + BannerY<City2017GUIService>());
         // The camera, and the dashboard clocks' needles (speed, fuel, condition) and fuel lamp.
         Console.WriteLine("camera: " + Read(() => City2017CameraMenager.CameraInside() ? "inside" : "outside"));
         City2017CarClocks clocks = SceneKit.Find<City2017CarClocks>();
@@ -232,6 +234,8 @@ public static class Host
         Console.WriteLine("traffic: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<City2018TrafficCar>().Select(t => t.name + " " + (t.isBroken ? "broken" : t.isPause ? "paused" : t.realSpeed > 0f ? "moving" : "stopped")
             + (t.GetComponentsInChildren<City2017LightBlink>().Length > 0 ? " blinking" : "") + " at " + t.startPoint.name)));
     }
+
+    static string BannerY<T>() where T : Component => SceneKit.Find<T>() is T screen ? Fmt(((GameObject)SceneKit.Get(screen, "bottomBanner")).transform.position.y) : "n/a";
 
     static int Count<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>().Length;
 

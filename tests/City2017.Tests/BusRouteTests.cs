@@ -202,6 +202,17 @@ public class BusRouteRuleTests : IDisposable
         Assert.Equal((1, 1), (hidden, newCar));
     }
 
+    [Fact]
+    public void ARowOfNoStopsFillsToZeroAndCountsZero()
+    {
+        City2017GUISummaryV2Part row = Filled<City2017GUISummaryV2Part>("EmptyRow");
+        row.SetMultiplier(100);
+        row.SetProgressValue(0f, 0f);
+        row.ShowProgress();
+        PlayerLoop.Run(2f);
+        Assert.Equal((0f, "0 x 100"), (row.barImage.fillAmount, row.barLabelText.text));
+    }
+
     List<float> Route()
     {
         manager.FindNewRoute();

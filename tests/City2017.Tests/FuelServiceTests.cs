@@ -68,6 +68,8 @@ public class FuelServiceJobTests
         Assert.True(fuel[1] <= fuel[0] && fuel[2] > fuel[1] + 2.5f, "fuel: " + string.Join(", ", fuel));
         Assert.Equal(new[] { 90f, 90f, 90f, 90f, 100f }, condition);
         Assert.All(Lines(output, "engine status"), e => Assert.Equal("On", e));
+        // Leaving the pump unpaid and coming back leaves the banner where it was.
+        Assert.Single(Lines(output, "banners").Distinct());
     }
 
     static string[] Lines(string output, string key)

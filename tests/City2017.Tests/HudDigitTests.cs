@@ -22,6 +22,22 @@ public class HudDigitTests
         Assert.Equal(new[] { "2", "7", "4" }, digits.Select(Shown).ToArray());
     }
 
+    [Fact]
+    public void HudShownForTheAcceleratorAfterTheWheelShowsTheArrowsAgain()
+    {
+        GameObject root = SceneKit.Obj("Hud", null, default(Vector3), false);
+        GameObject[] groups = { SceneKit.Obj("LeftButtons", root.transform), SceneKit.Obj("RightButtons", root.transform) };
+        System.Array.ForEach(groups, g => g.AddComponent<RectTransform>());
+        GameObject left = SceneKit.Obj("Left", root.transform), right = SceneKit.Obj("Right", root.transform), wheel = SceneKit.Obj("Wheel", root.transform, default(Vector3), false);
+        City2017GUIHUD hud = SceneKit.Add<City2017GUIHUD>(root, "leftButtons", groups[0], "rightButtons", groups[1], "leftButton", left, "rightButton", right, "wheel", wheel);
+
+        hud.Show(City2017UserSteeringType.Wheel);
+        hud.Show(City2017UserSteeringType.Accelerator);
+
+        Assert.Equal((true, true, false), (left.activeSelf, right.activeSelf, wheel.activeSelf));
+        Object.DestroyImmediate(root);
+    }
+
     static string Shown(City2017HUDDigit digit)
     {
         return digit.GetComponentsInChildren<Transform>(true).Single(t => t.parent == digit.transform && t.gameObject.activeSelf).name;
