@@ -321,11 +321,11 @@ public class City2017ADS : MonoBehaviour
             FyberInterstitialRequester();
         }
         
-        // Runs for interstitial results too, so a pending rewarded listener set is resolved by
-        // whichever ad finishes next. Only the exact message "CLOSE_FINISHED" counts as complete.
+        // Only a rewarded result resolves a pending rewarded listener set; an interstitial that
+        // finishes meanwhile leaves it. Only the exact message "CLOSE_FINISHED" counts as complete.
         // RewardedAdInComplete is called without a null check, so it must be subscribed together
         // with RewardedAdComplete.
-        if(RewardedAdComplete != null)
+        if(result.AdFormat == AdFormat.REWARDED_VIDEO && RewardedAdComplete != null)
         {
             if(result.Message == "CLOSE_FINISHED")
             {

@@ -48,8 +48,7 @@ public class City2017AdsCornerBonus : MonoBehaviour
         // The banner stays full for bannerDelay - 1 = 4 s.
         banner.displayTime = bannerDelay - 1;
         StartCoroutine("DelayStart");
-        // Static events are subscribed only on engine V2 and never removed, so a destroyed
-        // instance stays subscribed.
+        // Static events are subscribed only on engine V2 and removed in OnDestroy.
         City2017AdsCornerBanner.HideComplete += BannerHideComplete;
         City2017GUIBonus.HideComplete += BonusHideComplete;
     }
@@ -57,6 +56,12 @@ public class City2017AdsCornerBonus : MonoBehaviour
     void OnEnable()
     {
 
+    }
+
+    void OnDestroy()
+    {
+        City2017AdsCornerBanner.HideComplete -= BannerHideComplete;
+        City2017GUIBonus.HideComplete -= BonusHideComplete;
     }
 
     private IEnumerator DelayStart()

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds balance values from Unity Remote Settings. The field initializers are the defaults used
-/// until the first update.
+/// Holds balance values from Unity Remote Settings. The field initializers are the defaults; a key
+/// the service has not served keeps the value it had.
 /// </summary>
 public class City2017RemoteSettings : MonoBehaviour
 {
@@ -60,12 +60,12 @@ public class City2017RemoteSettings : MonoBehaviour
         Debug.Log("NitroFuelConsumption: " + RemoteSettings.GetFloat("NitroFuelConsumption"));
         Debug.Log("FuelPrice: " + RemoteSettings.GetFloat("FuelPrice"));
 
-        ShowBonusFuel = RemoteSettings.GetBool("ShowBonusFuel");
-        ShowBonusHealt = RemoteSettings.GetBool("ShowBonusHealt");
-        ShowBonusMoney = RemoteSettings.GetBool("ShowBonusMoney");
-        AggressiveAdTime = RemoteSettings.GetFloat("AggressiveAdTime");
-        AggressiveAdMinTime = RemoteSettings.GetFloat("AggressiveAdMinTime");
-        AggressiveAdTickCounter = RemoteSettings.GetFloat("AggressiveAdTickCounter");
+        ShowBonusFuel = RemoteSettings.GetBool("ShowBonusFuel", ShowBonusFuel);
+        ShowBonusHealt = RemoteSettings.GetBool("ShowBonusHealt", ShowBonusHealt);
+        ShowBonusMoney = RemoteSettings.GetBool("ShowBonusMoney", ShowBonusMoney);
+        AggressiveAdTime = RemoteSettings.GetFloat("AggressiveAdTime", AggressiveAdTime);
+        AggressiveAdMinTime = RemoteSettings.GetFloat("AggressiveAdMinTime", AggressiveAdMinTime);
+        AggressiveAdTickCounter = RemoteSettings.GetFloat("AggressiveAdTickCounter", AggressiveAdTickCounter);
         // An ad time under 10, or a min time that is negative or not below the ad time, resets
         // both values to 90 and 0.
         if (AggressiveAdTime < 10)
@@ -83,21 +83,21 @@ public class City2017RemoteSettings : MonoBehaviour
         {
             AggressiveAdTickCounter = 1;
         }
-        AggressiveAdImportScreenCarBuy = RemoteSettings.GetBool("AggressiveAdImportScreenCarBuy");
-        AggressiveAdImportScreenFuel = RemoteSettings.GetBool("AggressiveAdImportScreenFuel");
-        AggressiveAdImportScreenService = RemoteSettings.GetBool("AggressiveAdImportScreenService");
-        AggressiveAdImportScreenAssistance = RemoteSettings.GetBool("AggressiveAdImportScreenAssistance");
-        AggressiveAdImportScreenSummary = RemoteSettings.GetBool("AggressiveAdImportScreenSummary");
+        AggressiveAdImportScreenCarBuy = RemoteSettings.GetBool("AggressiveAdImportScreenCarBuy", AggressiveAdImportScreenCarBuy);
+        AggressiveAdImportScreenFuel = RemoteSettings.GetBool("AggressiveAdImportScreenFuel", AggressiveAdImportScreenFuel);
+        AggressiveAdImportScreenService = RemoteSettings.GetBool("AggressiveAdImportScreenService", AggressiveAdImportScreenService);
+        AggressiveAdImportScreenAssistance = RemoteSettings.GetBool("AggressiveAdImportScreenAssistance", AggressiveAdImportScreenAssistance);
+        AggressiveAdImportScreenSummary = RemoteSettings.GetBool("AggressiveAdImportScreenSummary", AggressiveAdImportScreenSummary);
 
-        // The car damage, fuel and price values have no range check. FuelPrice is logged but never
-        // assigned.
-        CarDestroyMin = RemoteSettings.GetFloat("CarDestroyMin");
-        CarDestroyMid = RemoteSettings.GetFloat("CarDestroyMid");
-        CarDestroyMax = RemoteSettings.GetFloat("CarDestroyMax");
+        // The car damage, fuel and price values have no range check.
+        CarDestroyMin = RemoteSettings.GetFloat("CarDestroyMin", CarDestroyMin);
+        CarDestroyMid = RemoteSettings.GetFloat("CarDestroyMid", CarDestroyMid);
+        CarDestroyMax = RemoteSettings.GetFloat("CarDestroyMax", CarDestroyMax);
 
-        FuelConsumption = RemoteSettings.GetFloat("FuelConsumption");
-        NitroFuelConsumption = RemoteSettings.GetFloat("NitroFuelConsumption");
-        PriceDiscount = RemoteSettings.GetFloat("PriceDiscount");
-        PriceBonus = RemoteSettings.GetFloat("PriceBonus");
+        FuelConsumption = RemoteSettings.GetFloat("FuelConsumption", FuelConsumption);
+        NitroFuelConsumption = RemoteSettings.GetFloat("NitroFuelConsumption", NitroFuelConsumption);
+        FuelPrice = RemoteSettings.GetFloat("FuelPrice", FuelPrice);
+        PriceDiscount = RemoteSettings.GetFloat("PriceDiscount", PriceDiscount);
+        PriceBonus = RemoteSettings.GetFloat("PriceBonus", PriceBonus);
     }
 }

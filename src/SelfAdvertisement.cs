@@ -12,7 +12,7 @@ public class SelfAdvertisement : MonoBehaviour {
 
 	public string projectName = string.Empty;
 
-	void Start(){
+	void Awake(){
 		Init();
 	}
 

@@ -4,6 +4,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using FyberPlugin;
@@ -105,7 +106,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void ServedRemoteValuesAreAppliedWithTheRangeRulesAndMissingKeysReadZero()
+    public void ServedRemoteValuesAreAppliedWithTheRangeRulesAndMissingKeysKeepTheDefaults()
     {
         string file = Path.Combine(HostRun.NewDataFolder(), "remote.txt");
         File.WriteAllText(file, "AggressiveAdTime=5\nAggressiveAdMinTime=3\nAggressiveAdTickCounter=-4\n");
@@ -113,16 +114,16 @@ public class AdsTests
             null, "", 180, ("CITY2017_REMOTE_SETTINGS", file));
 
         Assert.Contains("AggressiveAdTime: 5", output);
-        Assert.Contains("FuelConsumption: 0", output);
         string early = After(output, "> drive");
         early = early.Substring(0, early.IndexOf("> wait 10"));
         Assert.DoesNotContain("AggressiveAd", early);
-        Assert.Contains("fuel: 80 of 80", early);
+        // FuelConsumption is not served, so its default of 160 still burns fuel.
+        Assert.Matches("fuel: 6\\d\\.\\d+ of 80", early);
         Assert.Contains("ShowFullScreenAd: AggressiveAd Time", After(output, "> wait 10"));
     }
 }
 
-// City2017RemoteSettings' range rules on the served values; a key not served reads false/0.
+// City2017RemoteSettings' range rules on the served values; a key not served keeps its value.
 public class RemoteSettingsRuleTests
 {
     [Theory]
@@ -133,7 +134,7 @@ public class RemoteSettingsRuleTests
     [InlineData(100f, -1f, 2f, 90f, 0f, 2f)]
     [InlineData(100f, 50f, -3f, 100f, 50f, 1f)]
     [InlineData(100f, 50f, 0f, 100f, 50f, 0f)]
-    [InlineData(null, null, null, 90f, 0f, 0f)]
+    [InlineData(null, null, null, 270f, 150f, 2f)]
     public void AdTimesAndTickCounterKeepTheirRanges(float? time, float? min, float? tick, float expTime, float expMin, float expTick)
     {
         var values = (System.Collections.Generic.Dictionary<string, string>)typeof(RemoteSettings).GetField("values", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
@@ -146,13 +147,15 @@ public class RemoteSettingsRuleTests
                 values["AggressiveAdTime"] = time.Value.ToString(CultureInfo.InvariantCulture);
                 values["AggressiveAdMinTime"] = min.Value.ToString(CultureInfo.InvariantCulture);
                 values["AggressiveAdTickCounter"] = tick.Value.ToString(CultureInfo.InvariantCulture);
-                values["ShowBonusFuel"] = "true";
+                values["ShowBonusFuel"] = "false";
             }
+            (City2017RemoteSettings.AggressiveAdTime, City2017RemoteSettings.AggressiveAdMinTime, City2017RemoteSettings.AggressiveAdTickCounter) = (270f, 150f, 2f);
+            (City2017RemoteSettings.ShowBonusFuel, City2017RemoteSettings.FuelConsumption) = (true, 160f);
             Update();
 
             Assert.Equal((expTime, expMin, expTick), (City2017RemoteSettings.AggressiveAdTime, City2017RemoteSettings.AggressiveAdMinTime, City2017RemoteSettings.AggressiveAdTickCounter));
-            Assert.Equal(time != null, City2017RemoteSettings.ShowBonusFuel);
-            Assert.Equal(0f, City2017RemoteSettings.FuelConsumption);
+            Assert.Equal(time == null, City2017RemoteSettings.ShowBonusFuel);
+            Assert.Equal(160f, City2017RemoteSettings.FuelConsumption);
         }
         finally
         {
@@ -269,8 +272,9 @@ public class AdManagerTimingTests : IDisposable
     }
 }
 
-// City2017ADS' rewarded result: only an ad closed as finished pays; any other close gives nothing,
-// and either way the listeners are dropped so a later ad cannot pay this screen again.
+// City2017ADS' rewarded result: only a rewarded ad closed as finished pays; any other close gives
+// nothing, and either way the listeners are dropped so a later ad cannot pay this screen again. An
+// interstitial that finishes meanwhile leaves them to the rewarded result.
 public class RewardedAdResultTests
 {
     [Theory]
@@ -284,15 +288,60 @@ public class RewardedAdResultTests
         City2017ADS.RewardedAdInComplete += onAbort;
         GameObject go = SceneKit.Obj("RewardedAdResultTests", null, default(Vector3), false);
         City2017ADS ads = go.AddComponent<City2017ADS>();
-        AdResult result = new AdResult();
+        AdResult interstitial = new AdResult(), result = new AdResult();
+        typeof(AdResult).GetProperty("AdFormat").SetValue(interstitial, AdFormat.INTERSTITIAL);
+        typeof(AdResult).GetProperty("Message").SetValue(interstitial, "CLOSE_FINISHED");
         typeof(AdResult).GetProperty("AdFormat").SetValue(result, AdFormat.REWARDED_VIDEO);
         typeof(AdResult).GetProperty("Message").SetValue(result, message);
         MethodInfo finished = typeof(City2017ADS).GetMethod("OnAdFinished", BindingFlags.NonPublic | BindingFlags.Instance);
 
+        finished.Invoke(ads, new object[] { interstitial });
         finished.Invoke(ads, new object[] { result });
         finished.Invoke(ads, new object[] { result });
         UnityEngine.Object.DestroyImmediate(go);
 
         Assert.Equal((complete, incomplete), (completed, aborted));
+    }
+}
+
+// Self-promotion and the corner bonus on their own: a banner shown before SelfAdvertisement has
+// started, and a destroyed corner bonus that must leave the static events it joined.
+public class SelfPromotionTests
+{
+    [Fact]
+    public void ABannerShownBeforeSelfAdvertisementStartsTakesTheFakeBanner()
+    {
+        GameObject go = SceneKit.Obj("SelfPromotionTests", null, default(Vector3), false);
+        SelfAdvertisementDownloader fake = SceneKit.Add<SelfAdvertisementDownloader>(go, "name", "fake", "version", "1");
+        SceneKit.Add<SelfAdvertisement>(go, "banner", go.AddComponent<SelfAdvertisementDownloader>(), "fakeBanner", fake,
+            "settings", go.AddComponent<SelfAdvertisementSettings>());
+        GameObject view = SceneKit.Obj("SelfPromotionBanner");
+        view.AddComponent<UnityEngine.UI.Image>();
+        view.AddComponent<UnityEngine.UI.Button>();
+        SelfAdvertisementBanner banner = view.AddComponent<SelfAdvertisementBanner>();
+
+        go.SetActive(true);
+        banner.Init();
+        Assert.Same(fake, SceneKit.Get(banner, "bannerData"));
+        UnityEngine.Object.DestroyImmediate(go);
+        UnityEngine.Object.DestroyImmediate(view);
+    }
+
+    [Fact]
+    public void ADestroyedCornerBonusLeavesTheBannerAndBonusEvents()
+    {
+        GameObject root = SceneKit.Obj("SelfPromotionTests");
+        SceneKit.Add<City2017GameSwitch>(root, "isEngineV2", true);
+        City2017AdsCornerBonus corner = SceneKit.Add<City2017AdsCornerBonus>(root,
+            "banner", SceneKit.Obj("Banner", root.transform, default(Vector3), false).AddComponent<City2017AdsCornerBanner>(),
+            "bonus", SceneKit.Obj("Bonus", root.transform, default(Vector3), false).AddComponent<City2017GUIBonus>());
+        PlayerLoop.Run(0.02f);
+        UnityEngine.Object.DestroyImmediate(root);
+
+        foreach (Type type in new[] { typeof(City2017AdsCornerBanner), typeof(City2017GUIBonus) })
+        {
+            Delegate handlers = (Delegate)type.GetField("HideComplete", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.DoesNotContain(corner, handlers?.GetInvocationList().Select(h => h.Target) ?? new object[0]);
+        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's RemoteSettings: values come from a key=value file (CITY2017_REMOTE_SETTINGS,
-// else remote-settings.txt beside the stubs assembly); a missing key gives false/0. Updated is raised
-// once on the first frame after first use, as after the service's fetch.
+// else remote-settings.txt beside the stubs assembly); a missing key gives the default passed, else
+// false/0. Updated is raised once on the first frame after first use, as after the service's fetch.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,12 +39,22 @@ namespace UnityEngine
 
         public static float GetFloat(string key)
         {
-            return values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0f;
+            return GetFloat(key, 0f);
+        }
+
+        public static float GetFloat(string key, float defaultValue)
+        {
+            return values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         }
 
         public static bool GetBool(string key)
         {
-            return values.TryGetValue(key, out string v) && bool.TryParse(v, out bool b) && b;
+            return GetBool(key, false);
+        }
+
+        public static bool GetBool(string key, bool defaultValue)
+        {
+            return values.TryGetValue(key, out string v) && bool.TryParse(v, out bool b) ? b : defaultValue;
         }
     }
 }
