@@ -28,8 +28,10 @@ public class SelfAdvertisementDownloader : MonoBehaviour {
 			yield return www;
 			if (string.IsNullOrEmpty(www.error))
 			{
-				texture = new Texture2D(www.texture.width, www.texture.height, TextureFormat.DXT1, false);
+				Texture2D image = www.texture;
+				texture = new Texture2D(image.width, image.height, TextureFormat.DXT1, false);
 				www.LoadImageIntoTexture(texture);
+				Destroy(image);
 				sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f,0.5f));
 				isReady = true;
 			}else{
