@@ -160,7 +160,7 @@ public class City2017Taxi1TrafficDetector : MonoBehaviour {
 		}
 		else if (direction == City2017Taxi1TrafficClientManager.Direction.Forward)
 		{
-			client.transform.localPosition = new Vector3(0.5133f, -0.512f, -1.6107f);
+			client.transform.localPosition = new Vector3(0.5133f, -0.512f, 1.6107f);
 			client.transform.eulerAngles = new Vector3(0f, 0f, 0f);
 		}
 		else if (direction == City2017Taxi1TrafficClientManager.Direction.Back)

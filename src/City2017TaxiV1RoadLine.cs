@@ -62,9 +62,9 @@ public class City2017TaxiV1RoadLine : MonoBehaviour {
 
 		lineRenderer.positionCount = j;
 
-		// With two or more corners the first point becomes the car's own flattened position, and
+		// With two or more line points the first becomes the car's own flattened position, and
 		// the arrow aims at the next point rather than the final target.
-		if (path.corners.Length > 1) {
+		if (lineRenderer.positionCount > 1) {
 			lineRenderer.SetPosition (0, new Vector3 (car.position.x, 0.1f, car.position.z));
 			SetArrowTarget (lineRenderer.GetPosition (1));
 		} else {

@@ -2,7 +2,7 @@
 // call makes a bus client at a stop; the call, route, clock, GO sign, wrong-way sign and the fail
 // paths are the v1 mission's own. The taxi game (--game Taxi_1) has the client wait at a junction
 // and gives a key part for each drop-off. Rule tests: the clock's time and label, and when a call
-// may ring.
+// may ring, where a client stands at a junction, and no helper cube is left on the car.
 using System;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -151,6 +151,28 @@ public class TaxiV1RuleTests : IDisposable
         Assert.Equal("00:09", label.text);
         Assert.Equal(Color.red, label.color);
         clock.Deactive();
+    }
+
+    [Fact]
+    public void AClientPlacedForwardStandsOnTheFrontOfTheJunctionAndBackOnTheBack()
+    {
+        City2017Taxi1TrafficDetector junction = SceneKit.Add<City2017Taxi1TrafficDetector>(SceneKit.Obj("Junction", root.transform), "carBody", car);
+        GameObject client = SceneKit.Obj("Client", root.transform);
+        junction.SetClient(client, City2017Taxi1TrafficClientManager.Direction.Forward);
+        Assert.Equal((0.5133f, 1.6107f, 0f), (client.transform.localPosition.x, client.transform.localPosition.z, client.transform.eulerAngles.y));
+        junction.SetClient(client, City2017Taxi1TrafficClientManager.Direction.Back);
+        Assert.Equal((-0.5133f, -1.6107f, 180f), (client.transform.localPosition.x, client.transform.localPosition.z, client.transform.eulerAngles.y));
+    }
+
+    [Fact]
+    public void FindingAJunctionLeavesNoHelperCubeOnTheCar()
+    {
+        GameObject junctions = SceneKit.Obj("Junctions", root.transform);
+        SceneKit.Obj("Junction", junctions.transform, new Vector3(0f, 0f, 300f)).AddComponent<BoxCollider>().gameObject.AddComponent<City2017Taxi1TrafficDetector>();
+        SceneKit.Set(clients, "detectorsCoreObject", junctions, "car", car);
+        typeof(City2017Taxi1TrafficClientManager).GetMethod("FindBestDetector", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(clients, null);
+        PlayerLoop.Run(0.02f);
+        Assert.Equal(0, car.transform.childCount);
     }
 
     [Fact]
