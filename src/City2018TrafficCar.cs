@@ -46,6 +46,8 @@ public class City2018TrafficCar : MonoBehaviour {
     private Rigidbody rigidbody;
     [SerializeField]
     private GameObject carBodyCollider;
+    // Colliders now inside the bumpers; the car goes on only when the last one has left.
+    private int triggerCount = 0;
 
 
 
@@ -139,8 +141,12 @@ public class City2018TrafficCar : MonoBehaviour {
             }
 
             if (fracJourney >= 1.0f) {
-                tempPoint = startPoint;
-                startPoint = metaPoint;
+                // Only the first step at the end moves on to metaPoint; while the car waits,
+                // tempPoint keeps the point it came from, whose reservations it frees on leaving.
+                if (roadIsFreeOnStart) {
+                    tempPoint = startPoint;
+                    startPoint = metaPoint;
+                }
 
                 // If the road ahead is blocked, the car waits at the end of the segment with zero
                 // speed and tries again on every FixedUpdate.
@@ -219,6 +225,7 @@ public class City2018TrafficCar : MonoBehaviour {
     public void TriggerEnter(Collider other) {
 
         if (isBroken) return;
+        triggerCount++;
         isPause = true;
         speedTime = 0f;
         realSpeed = 0f;
@@ -227,6 +234,8 @@ public class City2018TrafficCar : MonoBehaviour {
     public void TriggerExit(Collider other)
     {
         if (isBroken) return;
+        triggerCount--;
+        if (triggerCount > 0) return;
         isPause = false;
         startTime = Time.time;
         // A negative speedTime gives the delayed restart handled in FixedUpdate.

@@ -70,15 +70,16 @@ public class City2018TrafficCrossPoint : MonoBehaviour {
     }
 
     /// <summary>
-    /// A segment counts as a curve when its direction is not a multiple of 90 degrees. For example,
-    /// a direction of 45 degrees gives a remainder of 45, so it is a curve, while 90 degrees gives
-    /// 0, so it is straight.
+    /// A segment counts as a curve when its direction is not within 0.1 degree of a multiple of 90
+    /// degrees. For example, a direction of 45 degrees gives a remainder of 45, so it is a curve,
+    /// while 90 degrees gives 0 and 89.99 gives 89.99, so both are straight.
     /// </summary>
     public static bool CheckIsCourve(Transform transformFrom, Transform transformTo) {
         float angle;
         Vector3 deltaPositionDirection = (transformFrom.position - transformTo.position).normalized;
         angle = Mathf.Atan2(deltaPositionDirection.z, deltaPositionDirection.x) * 180 / Mathf.PI + 180;
-        bool isNotCourve = (angle - Mathf.FloorToInt(angle / 90f) * 90) > 0 ? true : false;
+        float remainder = angle - Mathf.FloorToInt(angle / 90f) * 90;
+        bool isNotCourve = (remainder > 0.1f && remainder < 89.9f) ? true : false;
 
         if (!isNotCourve)
         {

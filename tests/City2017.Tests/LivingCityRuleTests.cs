@@ -1,6 +1,7 @@
 // The living city's rules (issue 11): City2017BonusMenager's choice by fuel and condition, its
 // remote switches and 10 s spacing; City2018TrafficCrossPoint's curve geometry; and the tags the
-// City2018TrafficCarBumper triggers answer to; the turn signal and the end of a route.
+// City2018TrafficCarBumper triggers answer to, with two inside at once; the turn signal, the end
+// of a route, and the reservations a car waiting at a point frees when it goes on.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -167,5 +168,39 @@ public class TrafficRuleTests : IDisposable
         Assert.True(car.isPause);
         eyes.SendMessage("OnTriggerExit", player);
         Assert.False(car.isPause);
+
+        // A car and the player ahead at once: the car goes on only when both have left.
+        bumper.SendMessage("OnTriggerEnter", other);
+        eyes.SendMessage("OnTriggerEnter", player);
+        bumper.SendMessage("OnTriggerExit", other);
+        Assert.True(car.isPause);
+        eyes.SendMessage("OnTriggerExit", player);
+        Assert.False(car.isPause);
+    }
+
+    [Fact]
+    public void ACarWaitingAtAPointFreesThePointItCameFromWhenItGoesOn()
+    {
+        // Another car holds the curve out of p[1], so the car waits there; p[1], reserved from p[0],
+        // is freed once the car goes on.
+        City2018TrafficCrossPoint[] p = new[] { At(0f, 0f), At(0f, 40f), At(10f, 50f) }.Select(t => t.gameObject.AddComponent<City2018TrafficCrossPoint>()).ToArray();
+        p[0].nextPoints = new[] { p[1] };
+        p[1].nextPoints = new[] { p[2] };
+        p[2].nextPoints = new City2018TrafficCrossPoint[0];
+        p[2].isBlock = true;
+        GameObject go = SceneKit.Obj("TrafficCar", root.transform);
+        City2018TrafficCar car = SceneKit.Add<City2018TrafficCar>(go, "startPoint", p[0], "leftLights", SceneKit.Obj("LeftLights", go.transform), "rightLights", SceneKit.Obj("RightLights", go.transform),
+            "rigidbody", go.AddComponent<Rigidbody>(), "carBodyCollider", SceneKit.Obj("Body", go.transform), "maxSpeed", 8f);
+
+        for (int i = 0; i < 1000 && car.startPoint != p[1]; i++)
+        {
+            PlayerLoop.Run(0.02f);
+        }
+        PlayerLoop.Run(0.1f);
+        Assert.True(p[1].isBlock);
+        p[2].isBlock = false;
+        PlayerLoop.Run(0.1f);
+        Assert.False(p[1].isBlock);
+        Assert.True(p[2].isBlock);
     }
 }
