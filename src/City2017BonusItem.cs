@@ -31,6 +31,8 @@ public class City2017BonusItem : MonoBehaviour {
 
 	private float money;
 
+	private bool isDestroyed;
+
 	public GameObject car;
 
 	private void Start() {
@@ -106,6 +108,10 @@ public class City2017BonusItem : MonoBehaviour {
 	/// destroyed bonus.
 	/// </summary>
 	public void Destroy() {
+		if(isDestroyed) {
+			return;
+		}
+		isDestroyed = true;
 		Debug.Log("Destroy Bonus");
 		City2017BonusMenager.DestroyBonus();
 		Destroy(gameObject);

@@ -39,10 +39,13 @@ public class City2017BonusMenager : MonoBehaviour {
 		if(City2017CarRespawn.IsLocked()) {
 			return null;
 		}
-		// The count is raised before creation, even if creation then returns null for the cooldown
-		// or a remote switch.
-		bonusCount++;
-		return INSTANCE.CreateBonusObject(detector);
+		// The count is raised only for a bonus that was created, not when the cooldown or a remote
+		// switch gives null.
+		GameObject newBonus = INSTANCE.CreateBonusObject(detector);
+		if(newBonus != null) {
+			bonusCount++;
+		}
+		return newBonus;
 	}
 
 	static public void DestroyBonus() {

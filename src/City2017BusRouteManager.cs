@@ -177,7 +177,7 @@ public class City2017BusRouteManager : MonoBehaviour
 
     /// <summary>
     /// Draws random start indices until one passes both the direction check and the distance check.
-    /// After 30 tries the distance check alone is enough.
+    /// After 30 tries the distance check alone is enough, and after 60 any start is taken.
     /// </summary>
     private int FindStartPoint(int count)
     {
@@ -203,6 +203,12 @@ public class City2017BusRouteManager : MonoBehaviour
 
             // From the 30th try on, a point that is far enough is accepted whatever its direction.
             if(checkStartPointCount >= 30 && distanceCheck)
+            {
+                checkStartPoint = true;
+            }
+            // From the 60th try on, any point is accepted, so a car near every start stop still gets
+            // a route.
+            if(checkStartPointCount >= 60)
             {
                 checkStartPoint = true;
             }

@@ -184,7 +184,7 @@ public class City2017CarBusAnimator : MonoBehaviour
 
     public void GoToFrontDoorPart2()
     {
-        frontPassanger.GoToFrontDoorPart3();
+        frontPassanger.GoToFrontDoorPart2();
     }
     public void GoToFrontDoorPart3()
     {

@@ -92,7 +92,7 @@ public class City2017CarClocks : MonoBehaviour
         {
             // The light is reset only when it is showing, so this branch costs nothing the rest of
             // the time.
-            if (fuelLedIndicator.activeSelf)
+            if (fuelLedOn)
             {
                 fuelColorChange = 0;
                 fuelLedOn = false;
@@ -111,7 +111,7 @@ public class City2017CarClocks : MonoBehaviour
         }
         else
         {
-            if (conditionIndicator.activeSelf == true)
+            if (conditionLedOn == true)
             {
                 conditionColorChange = 0;
                 conditionLedOn = false;

@@ -23,7 +23,7 @@ public class City2017CarCollider : MonoBehaviour
 
 	public GameObject emoticon2d;
 
-	private bool emoticonVisible = true;
+	private bool emoticonVisible;
 
 	private bool isFirst = true;
 

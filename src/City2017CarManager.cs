@@ -590,7 +590,7 @@ public class City2017CarManager : MonoBehaviour
 	public static void ShowPrevCar()
 	{
 		visibleCarId--;
-		if (visibleCarId == -1)
+		if (visibleCarId < 0)
 		{
 			visibleCarId = visibleCarCount - 1;
 		}
@@ -635,7 +635,7 @@ public class City2017CarManager : MonoBehaviour
 
 	public static void KillAnimation()
 	{
-		DOTween.Kill(INSTANCE.shopCar);
+		DOTween.Kill(INSTANCE.shopCar.transform);
 		INSTANCE.CancelInvoke("StartCarAnimation");
 	}
 

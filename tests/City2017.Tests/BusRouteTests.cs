@@ -10,6 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -150,6 +151,35 @@ public class BusRouteRuleTests : IDisposable
         Assert.True(back[0] >= 400f, "start " + back[0]);
         Assert.True(Regex.Matches(log.ToString(), "Point is wrong").Count >= 30, log.ToString());
         Assert.DoesNotContain("Point is ok", log.ToString());
+    }
+
+    [Fact]
+    public async Task CarNearEveryStartStopStillGetsARoute()
+    {
+        // The stops drawn in round the bus (245 to 355): none is 150 away, so after 60 tries any
+        // start is taken.
+        foreach (City2017BusRoutePoint stop in root.GetComponentsInChildren<City2017BusRoutePoint>())
+        {
+            stop.transform.position = new Vector3(stop.transform.position.x / 10f + 225f, 0f, -7f);
+        }
+        Task<List<float>> route = Task.Run(Route);
+        Assert.True(await Task.WhenAny(route, Task.Delay(TimeSpan.FromSeconds(20))) == route, "no route found");
+        Assert.InRange((await route).Count, 4, 7);
+    }
+
+    [Fact]
+    public void FrontDoorPart2TurnsThePassengerBeforeTheStepUp()
+    {
+        GameObject passenger = SceneKit.Obj("Passenger", root.transform);
+        Animator animator = SceneKit.Obj("Model", passenger.transform).AddComponent<Animator>();
+        SceneKit.Add<StartAnimation>(passenger, "animationObject", animator.gameObject);
+        City2017CarBusPassangerAnimator walk = SceneKit.Add<City2017CarBusPassangerAnimator>(passenger,
+            "frontDoorRoutePoints", Enumerable.Range(0, 4).Select(i => SceneKit.Obj("FrontDoor" + i, root.transform).transform).ToArray());
+        City2017CarBusAnimator bus = SceneKit.Add<City2017CarBusAnimator>(SceneKit.Obj("BusAnimator", root.transform, default(Vector3), false), "frontPassanger", walk);
+
+        bus.GoToFrontDoorPart2();
+
+        Assert.Equal("idle", animator.lastState);
     }
 
     [Fact]

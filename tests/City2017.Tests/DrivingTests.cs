@@ -187,3 +187,39 @@ public class RespawnTests : IDisposable
         Assert.True(Vector3.Distance(new Vector3(0f, 0.25f, 0f), car.transform.position) < 0.01f, "car at " + car.transform.position);
     }
 }
+
+// The live bonus count (issue 23): a bonus that the 10 s spacing or a remote switch keeps from
+// being made is not counted.
+public class BonusCountTests : IDisposable
+{
+    readonly GameObject root = SceneKit.Obj("BonusCountTests");
+
+    public void Dispose()
+    {
+        UnityEngine.Object.DestroyImmediate(root);
+    }
+
+    [Fact]
+    public void OnlyABonusMadeIsCounted()
+    {
+        GameObject held = SceneKit.Obj("Held", root.transform, default(Vector3), false);
+        City2017CarSettings settings = SceneKit.Add<City2017CarSettings>(held, "maxFuel", 80f, "fuel", 80f, "maxCondition", 100f, "condition", 100f);
+        typeof(City2017CarSettings).GetField("INSTANCE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, settings);
+        typeof(City2017CarRespawn).GetField("respawnLock", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        City2017RemoteSettings.ShowBonusMoney = true;
+        SceneKit.Add<City2017BonusMenager>(root, "bonusObjects", new[] { SceneKit.Obj("Fuel", held.transform), SceneKit.Obj("Money", held.transform), SceneKit.Obj("Repair", held.transform) });
+        GameObject street = SceneKit.Obj("Street", root.transform);
+        SceneKit.Add<City2017TrafficLineGenerator>(street, "isFourLine", false);
+        GameObject detector = SceneKit.Obj("Detector", street.transform);
+        PlayerLoop.Run(10.2f);
+        int count = City2017BonusMenager.GetCount();
+
+        Assert.NotNull(City2017BonusMenager.CreateBonus(detector));
+        Assert.Null(City2017BonusMenager.CreateBonus(detector));
+        PlayerLoop.Run(10.2f);
+        City2017RemoteSettings.ShowBonusMoney = false;
+        Assert.Null(City2017BonusMenager.CreateBonus(detector));
+        City2017RemoteSettings.ShowBonusMoney = true;
+        Assert.Equal(count + 1, City2017BonusMenager.GetCount());
+    }
+}

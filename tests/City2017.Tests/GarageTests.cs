@@ -1,9 +1,11 @@
 // The garage job (issue 5): car select at home, the car shop, key parts and car unlocks.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class GarageTest
@@ -99,5 +101,21 @@ public class GarageRuleTests : IDisposable
         progress.SetProgressPoints(1234f);
         Assert.Equal(1234f, progress.GetUserPoints());
         Assert.Equal(1234f, PlayerPrefs.GetFloat(Application.identifier + "_Progress_Points"));
+    }
+
+    [Fact]
+    public void PreviousFromAShopCarNotInTheListShowsTheLastCar()
+    {
+        City2017GuiCarShop shop = SceneKit.Add<City2017GuiCarShop>(SceneKit.Obj("CarShop", root.transform));
+        SceneKit.FillEmpty(shop);
+        City2017CarManager manager = SceneKit.Add<City2017CarManager>(SceneKit.Obj("CarManager", root.transform),
+            "carPrefabNames", new[] { "A", "B", "C" }.Select(n => new CarShopPrefab { name = n }).ToArray(), "guiCarShop", shop, "carScreenShot", new Texture2D(512, 512));
+        SceneKit.FillEmpty(manager);
+        PlayerLoop.Run(0.02f);
+
+        manager.ShowShop(null, "X", 0f, 0f, 0f, 0f);
+        City2017CarManager.ShowPrevCar();
+
+        Assert.Equal("C", ((Text)SceneKit.Get(shop, "nameText")).text);
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,28 @@ public class HudDigitTests
 
         Assert.Equal((true, true, false), (left.activeSelf, right.activeSelf, wheel.activeSelf));
         Object.DestroyImmediate(root);
+    }
+
+    [Fact]
+    public void ClocksWithoutWarningLightsStillSoundTheLowFuel()
+    {
+        GameObject root = SceneKit.Obj("ClocksTest");
+        City2017CarSettings settings = SceneKit.Add<City2017CarSettings>(SceneKit.Obj("Held", root.transform, default(Vector3), false),
+            "maxFuel", 80f, "fuel", 40f, "maxCondition", 100f, "condition", 100f);
+        typeof(City2017CarSettings).GetField("INSTANCE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, settings);
+        SceneKit.Add<City2017GameSwitch>(root, "isEngineV2", true);
+        City2017CarClocks clocks = SceneKit.Add<City2017CarClocks>(SceneKit.Obj("Clocks", root.transform));
+        SceneKit.FillEmpty(clocks);
+        SceneKit.Set(clocks, "conditionIndicator", null, "fuelLedIndicator", null);
+        // A looping source stays playing, so the stand-in shows that the sound was started.
+        AudioSource sound = (AudioSource)SceneKit.Get(clocks, "infoSound");
+        sound.loop = true;
+        PlayerLoop.Run(0.1f);
+        SceneKit.Set(settings, "fuel", 20f);
+        PlayerLoop.Run(0.1f);
+
+        Assert.True(sound.isPlaying);
+        UnityEngine.Object.DestroyImmediate(root);
     }
 
     static string Shown(City2017HUDDigit digit)
