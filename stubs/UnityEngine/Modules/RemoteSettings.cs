@@ -37,22 +37,12 @@ namespace UnityEngine
             Updated?.Invoke();
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
+        public static float GetFloat(string key, float defaultValue = 0f)
         {
             return values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         }
 
-        public static bool GetBool(string key)
-        {
-            return GetBool(key, false);
-        }
-
-        public static bool GetBool(string key, bool defaultValue)
+        public static bool GetBool(string key, bool defaultValue = false)
         {
             return values.TryGetValue(key, out string v) && bool.TryParse(v, out bool b) ? b : defaultValue;
         }
