@@ -1,4 +1,4 @@
-// Ads, banners, analytics and remote settings (issue 12), through the host: a rewarded repair at
+// Ads, banners, analytics and remote settings, through the host: a rewarded repair at
 // the assistance screen, the aggressive ad, the corner bonus, the fake and the served banner, the
 // run count and version check, the remote values. Then the rules they rest on, in process.
 using System;

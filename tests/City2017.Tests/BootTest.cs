@@ -1,4 +1,4 @@
-// The boot job (issue 4): the boot scene loads Real_City_V6, the loader loads its sub-scenes,
+// The boot job: the boot scene loads Real_City_V6, the loader loads its sub-scenes,
 // then the daily bonus and the quality step run, and car select is up. The bonus is paid once a day.
 using System.Globalization;
 using System.Text.RegularExpressions;

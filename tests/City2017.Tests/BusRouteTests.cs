@@ -1,4 +1,4 @@
-// The bus route (issue 10), engine v1: the call centre's phone starts a route of 4 to 7 stops; at
+// The bus route, engine v1: the call centre's phone starts a route of 4 to 7 stops; at
 // each stop the doors let one client in and one passenger out, the close button follows and then
 // the next stop; the last one shows the summary, whose Next saves the points, and the next call
 // starts a new route. The stop's clock running out fails the route.

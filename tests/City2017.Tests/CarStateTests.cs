@@ -1,4 +1,4 @@
-// The car's state rules (issues 3 and 6): City2017DataStore's load defaults, floors and money kept
+// The car's state rules: City2017DataStore's load defaults, floors and money kept
 // across a reload; City2017CarSettings' fuel drain, empty tank and breakdown, condition clamp; the
 // three crash tiers of City2017CarDestroyDetector and the walls City2017CarCollider lets off.
 using System;

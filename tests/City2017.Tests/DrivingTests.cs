@@ -1,4 +1,4 @@
-// Driving and the car's state (issue 6): the job through the host, then the rules it rests on:
+// Driving and the car's state: the job through the host, then the rules it rests on:
 // when roadside assistance is offered, and where the respawn puts the car and that it lets go of
 // the lock. The crash tiers and walls are in CarStateTests.
 using System;
@@ -188,7 +188,7 @@ public class RespawnTests : IDisposable
     }
 }
 
-// The live bonus count (issue 23): a bonus that the 10 s spacing or a remote switch keeps from
+// The live bonus count: a bonus that the 10 s spacing or a remote switch keeps from
 // being made is not counted.
 public class BonusCountTests : IDisposable
 {

@@ -1,4 +1,4 @@
-// City2017Fare's rules (issue 3): the price runs only while the car runs, with a minimum of 5; the
+// City2017Fare's rules: the price runs only while the car runs, with a minimum of 5; the
 // tip falls to 0 at half the time limit and is paid only to a Happy client; the crash penalties and
 // their 65% cutoff; the time bonus.
 using System;

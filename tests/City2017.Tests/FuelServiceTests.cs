@@ -1,4 +1,4 @@
-// The fuel station and service garage jobs (issue 7): the car stops on a spot, the screen opens,
+// The fuel station and service garage jobs: the car stops on a spot, the screen opens,
 // the player pays (or exits, or watches an ad) and gets the car back. Then the bill rules.
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The garage job (issue 5): car select at home, the car shop, key parts and car unlocks.
+// The garage job: car select at home, the car shop, key parts and car unlocks.
 using System;
 using System.IO;
 using System.Linq;

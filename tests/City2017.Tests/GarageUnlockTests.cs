@@ -1,4 +1,4 @@
-// The garage after a car unlock (issue 5), engine v1: the first route's summary unlocks the next
+// The garage after a car unlock, engine v1: the first route's summary unlocks the next
 // car, car select offers it, its first engine start resets the route and shows the new-car ad; a
 // later return home and start is a plain one. In the taxi game the fifth key part does it, and
 // car select at home offers the new car in the same run.

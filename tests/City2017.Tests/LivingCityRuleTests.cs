@@ -1,4 +1,4 @@
-// The living city's rules (issue 11): City2017BonusMenager's choice by fuel and condition, its
+// The living city's rules: City2017BonusMenager's choice by fuel and condition, its
 // remote switches and 10 s spacing; City2018TrafficCrossPoint's curve geometry; and the tags the
 // City2018TrafficCarBumper triggers answer to, with two inside at once; the turn signal, the end
 // of a route, and the reservations a car waiting at a point frees when it goes on.

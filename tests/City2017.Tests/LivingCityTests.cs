@@ -1,4 +1,4 @@
-// The living city (issue 11), through the host: 2018 traffic waiting behind a reserved road, a
+// The living city, through the host: 2018 traffic waiting behind a reserved road, a
 // street NPC car spawned and ended, a pedestrian fine, a roadside bonus paid, litter capped at 3,
 // and street lamps on after 17:00.
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Pause, cameras, graphics quality, the engine switch and the debug keys (issue 13), through the host.
+// Pause, cameras, graphics quality, the engine switch and the debug keys, through the host.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The engine v2 taxi fare (issue 8): a client waits at a street detector, is picked up, rides to a
+// The engine v2 taxi fare: a client waits at a street detector, is picked up, rides to a
 // target the GPS routes to, and the summary pays price, tip and time bonus; or the time runs out.
 // The client is made with the car past the detector, so it stands on the far side facing back:
 // the car turns round to it, and turns round again for the target (Street1Detector6, 493 away).

@@ -1,4 +1,4 @@
-// Engine v1 missions (issues 9 and 17). Without --game the game is the bus game, so a picked-up
+// Engine v1 missions. Without --game the game is the bus game, so a picked-up
 // call makes a bus client at a stop; the call, route, clock, GO sign, wrong-way sign and the fail
 // paths are the v1 mission's own. The taxi game (--game Taxi_1) has the client wait at a junction
 // and gives a key part for each drop-off. Rule tests: the clock's time and label, and when a call
