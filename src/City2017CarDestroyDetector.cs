@@ -25,30 +25,30 @@ public class City2017CarDestroyDetector : MonoBehaviour
 		Debug.Log("City2017CarDestroyDetector Collision Power: " + power);
 		// Each loss is a fraction of max condition from remote settings: above 25 it uses the mid
 		// loss, above 55 the max loss, otherwise the min loss.
-		float num = City2017CarSettings.GetMaxCondition() * City2017RemoteSettings.CarDestroyMin;
-		float num2 = City2017CarSettings.GetMaxCondition() * City2017RemoteSettings.CarDestroyMid;
-		float num3 = City2017CarSettings.GetMaxCondition() * City2017RemoteSettings.CarDestroyMax;
-		float num4 = num;
+		float minLoss = City2017CarSettings.GetMaxCondition() * City2017RemoteSettings.CarDestroyMin;
+		float midLoss = City2017CarSettings.GetMaxCondition() * City2017RemoteSettings.CarDestroyMid;
+		float maxLoss = City2017CarSettings.GetMaxCondition() * City2017RemoteSettings.CarDestroyMax;
+		float loss = minLoss;
 		if (power > 25f)
 		{
-			num4 = num2;
+			loss = midLoss;
 		}
 		if (power > 55f)
 		{
-			num4 = num3;
+			loss = maxLoss;
 		}
-		City2017CarSettings.SetCondition(City2017CarSettings.GetCondition() - num4);
+		City2017CarSettings.SetCondition(City2017CarSettings.GetCondition() - loss);
 		// The tier is found by comparing values, so if two remote fractions are equal, the lower
 		// penalty is the one charged.
-		if (num4 == num)
+		if (loss == minLoss)
 		{
 			City2017Fare.CollisionPenelity(CollisionPenelityType.Low);
 		}
-		else if (num4 == num2)
+		else if (loss == midLoss)
 		{
 			City2017Fare.CollisionPenelity(CollisionPenelityType.Normal);
 		}
-		else if (num4 == num3)
+		else if (loss == maxLoss)
 		{
 			City2017Fare.CollisionPenelity(CollisionPenelityType.Big);
 		}
