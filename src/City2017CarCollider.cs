@@ -87,17 +87,17 @@ public class City2017CarCollider : MonoBehaviour
 		this.cameraOut.Shake(magnitude);
 		// Scales impact speed into 0.05..0.3; a hit at 10 gives 0.15, at 5 gives 0.075, which is
 		// just below the stat threshold.
-		float num = 0.3f * magnitude / 20f;
-		if (num > 0.3f)
+		float impact = 0.3f * magnitude / 20f;
+		if (impact > 0.3f)
 		{
-			num = 0.3f;
+			impact = 0.3f;
 		}
-		if (num < 0.05f)
+		if (impact < 0.05f)
 		{
-			num = 0.05f;
+			impact = 0.05f;
 		}
 		// Only hits faster than 5 (relative speed) count as a collision stat.
-		if (num > 0.075f)
+		if (impact > 0.075f)
 		{
 			City2017BusRouteManager.AddCollisionStat();
 		}
