@@ -18,7 +18,7 @@ public class City2017CarDestroyManager : MonoBehaviour
 
 	private float lastTime;
 
-	private int i;
+	private int fixedStepCount;
 
 	private void Start()
 	{
@@ -31,9 +31,9 @@ public class City2017CarDestroyManager : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		this.i++;
+		this.fixedStepCount++;
 		// Nothing happens for the first 250 fixed steps.
-		if (this.i >= 250)
+		if (this.fixedStepCount >= 250)
 		{
 			if (City2017CarSettings.GetCondition() <= 33f)
 			{
@@ -54,8 +54,8 @@ public class City2017CarDestroyManager : MonoBehaviour
 				this.lastTime = Time.time;
 				this.carBody.transform.DOShakePosition(3f, 0.07f, 10, 90f, false, true);
 				City2017SoundManager.PlayCarEngineFailure();
-				ParticleSystem.EmissionModule emission2 = this.smokeEmiter.emission;
-				emission2.enabled = true;
+				ParticleSystem.EmissionModule emission = this.smokeEmiter.emission;
+				emission.enabled = true;
 			}
 		}
 	}
