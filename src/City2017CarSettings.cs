@@ -36,7 +36,7 @@ public class City2017CarSettings : MonoBehaviour
 
     private static City2017CarSettings INSTANCE;
 
-    private int i;
+    private int saveStepCount;
 
     // Start is called before the first frame update
     void Start()
@@ -69,12 +69,12 @@ public class City2017CarSettings : MonoBehaviour
         {
             return;
         }
-        i++;
+        saveStepCount++;
         // FixedUpdate runs about 50 times a second by default, so 250 steps save roughly every 5
         // seconds.
-        if (i == 250)
+        if (saveStepCount == 250)
         {
-            i = 0;
+            saveStepCount = 0;
             City2017DataStore.SaveFuel();
             City2017DataStore.SaveMoney();
             City2017DataStore.SaveCondition();
