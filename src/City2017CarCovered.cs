@@ -62,7 +62,7 @@ public class City2017CarCovered : MonoBehaviour
 		{
 			PlayerPrefsX.SetBool("Car_" + this.carCodeName + "_is_bought", false);
 		}
-		bool @bool = PlayerPrefsX.GetBool("Car_" + this.carCodeName + "_is_bought", false);
+		bool isBought = PlayerPrefsX.GetBool("Car_" + this.carCodeName + "_is_bought", false);
 		this.carRigidbody = this.car.GetComponent<Rigidbody>();
 	}
 
@@ -78,10 +78,10 @@ public class City2017CarCovered : MonoBehaviour
 				// Freezes the car so it cannot roll out while the shop is shown.
 				this.carRigidbody.isKinematic = true;
 				this.screenIsVisible = true;
-				string @string = PlayerPrefs.GetString("Car_player_name");
+				string playerCarName = PlayerPrefs.GetString("Car_player_name");
 				// The shop shows data for the player's current car, read from the saved name, not
 				// this spot's own fields.
-				CarShopPrefab carDataById = City2017CarManager.GetCarDataById(City2017CarManager.GetCarIdp(@string));
+				CarShopPrefab carDataById = City2017CarManager.GetCarDataById(City2017CarManager.GetCarIdp(playerCarName));
 				this.carManager.SetCarTargetPosition(this.carTransform);
 				this.carManager.ShowShop(base.gameObject, carDataById.name, carDataById.price, carDataById.speed, carDataById.fuel, carDataById.condition);
 			}
