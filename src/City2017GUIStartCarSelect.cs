@@ -472,13 +472,13 @@ public class City2017GUIStartCarSelect : MonoBehaviour
             carId = 0;
         }
 
-        bool isLocked = CheckCarAvailable(carId);
+        bool isAvailable = CheckCarAvailable(carId);
 
-        Debug.Log("Car is isLocked " + isLocked);
+        Debug.Log("Car is isLocked " + isAvailable);
 
         // The second argument is the inverse of the unlocked flag, so a locked car loads in its
         // locked state.
-        carManager.LoadHomeCar(carAvaliableNames[carId], !isLocked);
+        carManager.LoadHomeCar(carAvaliableNames[carId], !isAvailable);
         ShowCarStatistic(carAvaliableNames[carId]);
     }
 
@@ -496,9 +496,9 @@ public class City2017GUIStartCarSelect : MonoBehaviour
             carId = carCount - 1;
         }
 
-        bool isLocked = CheckCarAvailable(carId);
+        bool isAvailable = CheckCarAvailable(carId);
 
-        carManager.LoadHomeCar(carAvaliableNames[carId], !isLocked);
+        carManager.LoadHomeCar(carAvaliableNames[carId], !isAvailable);
         ShowCarStatistic(carAvaliableNames[carId]);
     }
 
@@ -609,7 +609,7 @@ public class City2017GUIStartCarSelect : MonoBehaviour
 
     public void LoadCar()
     {
-        bool isLocked = CheckCarAvailable(carId);
-        carManager.LoadHomeCar(carAvaliableNames[carId], !isLocked);
+        bool isAvailable = CheckCarAvailable(carId);
+        carManager.LoadHomeCar(carAvaliableNames[carId], !isAvailable);
     }
 }
