@@ -150,12 +150,12 @@ public class City2017GUIStartCarSelect : MonoBehaviour
         if (!City2017GameSwitch.GameIsEngineV2())
         {
             string[] availableCars = key.GetAvailableCars();
-            int i;
+            int count;
             int ii;
 
-            i = availableCars.Length;
+            count = availableCars.Length;
             carUnlockedCount = key.GetUnlockedCarCount();
-            for (ii = 0; ii < i; ii++)
+            for (ii = 0; ii < count; ii++)
             {
                 carAvaliableNames.Add(availableCars[ii]);
                 carCount++;
@@ -221,10 +221,10 @@ public class City2017GUIStartCarSelect : MonoBehaviour
         carAvaliableNames.Clear();
         activeCarName = lastPlayerCar;
 
-        int i;
+        int count;
 
-        i = carPrefabNames.Length;
-        for (int ii = 0; ii < i; ii++)
+        count = carPrefabNames.Length;
+        for (int ii = 0; ii < count; ii++)
         {
             if (PlayerPrefsX.GetBool("Car_" + carPrefabNames[ii] + "_is_bought", false) || ii == 0)
             {
@@ -233,9 +233,9 @@ public class City2017GUIStartCarSelect : MonoBehaviour
             }
         }
 
-        i = carAvaliableNames.Count;
+        count = carAvaliableNames.Count;
 
-        for (int ii = 0; ii < i; ii++)
+        for (int ii = 0; ii < count; ii++)
         {
             if (activeCarName == carAvaliableNames[ii])
             {
