@@ -270,7 +270,7 @@ public class City2017CarManager : MonoBehaviour
 	{
 		// Purchase bookkeeping runs only when the car came from the shop with a covered object.
 		// Home loads clear _carCovered first, so they skip it.
-		if ((bool)_carCovered)
+		if (_carCovered)
 		{
 			_carCovered = null;
 			// The stored stats and full fuel and condition are written only on the first purchase.
@@ -292,7 +292,7 @@ public class City2017CarManager : MonoBehaviour
 		Destroy(playerCarBodyMesh);
 		// The new body is instantiated under playerCarBody. The door, lights, pipes and collider
 		// below are then read from this copy, not from the shop instance.
-		playerCarBodyMesh = (GameObject)Instantiate(carPrefab.body.body, playerCarBody.transform);
+		playerCarBodyMesh = Instantiate(carPrefab.body.body, playerCarBody.transform);
 
 		playerCarBodyMesh.transform.localPosition = carPrefab.body.position;
 		playerCarBodyMesh.transform.localScale = carPrefab.body.scale;
@@ -497,7 +497,7 @@ public class City2017CarManager : MonoBehaviour
 
 	public void ShowCar()
 	{
-		if ((bool)shopCar)
+		if (shopCar)
 		{
 			shopCar.active = true;
 		}
@@ -505,7 +505,7 @@ public class City2017CarManager : MonoBehaviour
 
 	public void HideCar()
 	{
-		if ((bool)shopCar)
+		if (shopCar)
 		{
 			shopCar.active = false;
 		}
@@ -528,7 +528,7 @@ public class City2017CarManager : MonoBehaviour
 
 	private void ShowBack()
 	{
-		if ((bool)shopCar)
+		if (shopCar)
 		{
 			shopCar.transform.DOLocalRotate(new Vector3(0, 145, 0), 0.5f).SetEase(Ease.InSine);
 		}
@@ -536,7 +536,7 @@ public class City2017CarManager : MonoBehaviour
 
 	private void ShowDoor()
 	{
-		if ((bool)shopCar)
+		if (shopCar)
 		{
 			shopCar.transform.DOLocalRotate(new Vector3(0, -180f, 0), 0.5f).SetEase(Ease.InSine);
 		}
@@ -544,7 +544,7 @@ public class City2017CarManager : MonoBehaviour
 
 	private void ShowStartPosition()
 	{
-		if ((bool)shopCar)
+		if (shopCar)
 		{
 			shopCar.transform.DOLocalRotate(new Vector3(0, 35f, 0), 0.5f).SetEase(Ease.InSine);
 		}
@@ -552,7 +552,7 @@ public class City2017CarManager : MonoBehaviour
 
 	private void OpenDoor()
 	{
-		if ((bool)shopCar)
+		if (shopCar)
 		{
 			// The door lookup result is not used. Open and Close are both issued at once with
 			// their own timings.
@@ -619,7 +619,7 @@ public class City2017CarManager : MonoBehaviour
 
 	private void ShowCar(string carCodeName, float carPrice, float carSpeed, float carFuel, float carCondition)
 	{
-		if ((bool)shopCar)
+		if (shopCar)
 		{
 			Destroy(shopCar);
 		}
