@@ -15,8 +15,7 @@ public class City2017ProgressManagerSettings : MonoBehaviour {
 
     public float[] GetProgressStepPoints() {
         // Returns the same array, not a copy.
-        float[] temp = busProgressStepPoints;
-        return temp;
+        return busProgressStepPoints;
     }
 
     public void SetProgressPoints(float points) {
