@@ -13,8 +13,8 @@ public class CastShadowManager : MonoBehaviour {
 	
 	public void CastShadowsOn()
 	{ 
-		MeshRenderer[] renderer = GetComponentsInChildren<MeshRenderer> (true);
-		foreach (MeshRenderer item in renderer) {
+		MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer> (true);
+		foreach (MeshRenderer item in meshRenderers) {
 			// GetComponentsInChildren also returns this object's own renderers; they are skipped
 			// and keep their mode.
 			if (item.gameObject != this.gameObject) { 
@@ -23,8 +23,8 @@ public class CastShadowManager : MonoBehaviour {
 		}
 
 		// SkinnedMeshRenderer is not a MeshRenderer, so it needs its own pass.
-		SkinnedMeshRenderer[] renderer2 = GetComponentsInChildren<SkinnedMeshRenderer> (true);
-		foreach (SkinnedMeshRenderer item in renderer2) {
+		SkinnedMeshRenderer[] skinnedMeshRenderers = GetComponentsInChildren<SkinnedMeshRenderer> (true);
+		foreach (SkinnedMeshRenderer item in skinnedMeshRenderers) {
 			if (item.gameObject != this.gameObject) {
 			item.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.On;
 			} 
@@ -32,15 +32,15 @@ public class CastShadowManager : MonoBehaviour {
 	}
 	public void CastShadowsOff()
 	{ 
-		MeshRenderer[] renderer = GetComponentsInChildren<MeshRenderer> (true);
-		foreach (MeshRenderer item in renderer) {
+		MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer> (true);
+		foreach (MeshRenderer item in meshRenderers) {
 			if (item.gameObject != this.gameObject) {
 			item.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 			}
 		}
 
-		SkinnedMeshRenderer[] renderer2 = GetComponentsInChildren<SkinnedMeshRenderer> (true);
-		foreach (SkinnedMeshRenderer item in renderer2) {
+		SkinnedMeshRenderer[] skinnedMeshRenderers = GetComponentsInChildren<SkinnedMeshRenderer> (true);
+		foreach (SkinnedMeshRenderer item in skinnedMeshRenderers) {
 			if (item.gameObject != this.gameObject) {
 			item.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 			}
@@ -51,15 +51,15 @@ public class CastShadowManager : MonoBehaviour {
 	/// </summary>
 	public void CastShadowsTwoSided()
 	{ 
-		MeshRenderer[] renderer = GetComponentsInChildren<MeshRenderer> (true);
-		foreach (MeshRenderer item in renderer) {
+		MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer> (true);
+		foreach (MeshRenderer item in meshRenderers) {
 			if (item.gameObject != this.gameObject) {
 			item.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.TwoSided;
 			}
 		}
 
-		SkinnedMeshRenderer[] renderer2 = GetComponentsInChildren<SkinnedMeshRenderer> (true);
-		foreach (SkinnedMeshRenderer item in renderer2) {
+		SkinnedMeshRenderer[] skinnedMeshRenderers = GetComponentsInChildren<SkinnedMeshRenderer> (true);
+		foreach (SkinnedMeshRenderer item in skinnedMeshRenderers) {
 			if (item.gameObject != this.gameObject) {
 			item.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.TwoSided;
 			}
@@ -70,15 +70,15 @@ public class CastShadowManager : MonoBehaviour {
 	/// </summary>
 	public void CastShadowsOnly()
 	{ 
-		MeshRenderer[] renderer = GetComponentsInChildren<MeshRenderer> (true);
-		foreach (MeshRenderer item in renderer) {
+		MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer> (true);
+		foreach (MeshRenderer item in meshRenderers) {
 			if (item.gameObject != this.gameObject) {
 			item.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.ShadowsOnly;
 			}
 		}
 
-		SkinnedMeshRenderer[] renderer2 = GetComponentsInChildren<SkinnedMeshRenderer> (true);
-		foreach (SkinnedMeshRenderer item in renderer2) {
+		SkinnedMeshRenderer[] skinnedMeshRenderers = GetComponentsInChildren<SkinnedMeshRenderer> (true);
+		foreach (SkinnedMeshRenderer item in skinnedMeshRenderers) {
 			if (item.gameObject != this.gameObject) {
 			item.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.ShadowsOnly;
 			}
