@@ -88,9 +88,7 @@ public class City2017CameraCullDistanceManager : MonoBehaviour
 	}
 
 	public void SetNewSettings() {
-		Camera cameraA = GetComponent<Camera>();
-		
-		cameraA.layerCullDistances = distances;
+		GetComponent<Camera>().layerCullDistances = distances;
 	}
 
 	public void SetUltraLowQuality() {
@@ -151,8 +149,7 @@ public class City2017CameraCullDistanceManager : MonoBehaviour
 		for(int i = 0; i < length; i++) {
 			// The leading slash limits the search to root objects; inactive objects are not found,
 			// and each array must be at least as long as its name list.
-			GameObject obj = GameObject.Find("/" + objsNames[i]);
-			objs[i] = obj; 
+			objs[i] = GameObject.Find("/" + objsNames[i]);
 		}
 	}
 
@@ -203,8 +200,7 @@ public class City2017CameraCullDistanceManager : MonoBehaviour
 
 	public void DetectQuality() {
 		Debug.Log("DetectQuality");
-		Resolution res = Screen.currentResolution;
-		LowerFPSThreshold = res.refreshRate - 15f;
+		LowerFPSThreshold = Screen.currentResolution.refreshRate - 15f;
 		qDetectorIsActive = true;
 		coroutine = AdaptQuality();
 		StartCoroutine(coroutine);
