@@ -235,7 +235,7 @@ public class City2017CameraCullDistanceManager : MonoBehaviour
 				DecreaseQualityLevel();
 				
 				if (quality == 0) {
-					DestroyMe();
+					StopDetection();
 				}
 				
 				stability = 0;
@@ -247,7 +247,7 @@ public class City2017CameraCullDistanceManager : MonoBehaviour
 
 			// One interval at or above the threshold ends detection at once.
 			if (stability == 1) {
-				DestroyMe();
+				StopDetection();
 			}
 
 			// Each 5-second window is averaged on its own.
@@ -256,7 +256,7 @@ public class City2017CameraCullDistanceManager : MonoBehaviour
 		}
 	}
 	
-	private void DestroyMe() {
+	private void StopDetection() {
 		Debug.Log("Framerate is stable now, removing automatic adaptation.");
 
 		StopCoroutine(coroutine);
