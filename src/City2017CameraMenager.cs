@@ -52,7 +52,7 @@ public class City2017CameraMenager : MonoBehaviour {
 	 
 	private static City2017CameraMenager INSTANCE;
 
-	private static bool previewIsInside;
+	private static bool previousIsInside;
 
  
 	// Use this for initialization
@@ -110,7 +110,7 @@ public class City2017CameraMenager : MonoBehaviour {
 	static public void StartClientAnimation() {
 		// The current view is saved so EndClientAnimation can restore the inside camera
 		// afterwards.
-		previewIsInside = INSTANCE.cameraInside.activeSelf;
+		previousIsInside = INSTANCE.cameraInside.activeSelf;
 
 		// Client animations are always shown from outside.
 		INSTANCE.cameraOutside.SetActive(true);
@@ -123,9 +123,9 @@ public class City2017CameraMenager : MonoBehaviour {
 	}
 
 	static public void EndClientAnimation() {
-		// If the view was already outside nothing changes; previewIsInside is static and keeps its
+		// If the view was already outside nothing changes; previousIsInside is static and keeps its
 		// value until the next animation starts.
-		if(previewIsInside) {
+		if(previousIsInside) {
 			INSTANCE.cameraOutside.SetActive(false);
 			INSTANCE.HideItems(INSTANCE.cameraOutsideItems);
 			INSTANCE.cameraInside.SetActive(true);
