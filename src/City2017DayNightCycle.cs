@@ -16,7 +16,7 @@ public class City2017DayNightCycle : MonoBehaviour
 
     private Material skyBoxMaterial;
     
-    private float sin;
+    private float exposure;
 
     [SerializeField]
     City2017StreetLamp[] streetLamps;
@@ -82,11 +82,11 @@ public class City2017DayNightCycle : MonoBehaviour
 
         // The cosine is -2 at midnight and 2 at noon; after clamping and halving, exposure is 0
         // from 18:00 to 06:00 and 0.5 from 08:00 to 16:00.
-        sin = 2.0f * Mathf.Cos(-Mathf.PI + 2 * Mathf.PI * actualTime / dayTime);
-        sin = Mathf.Clamp(sin, 0.0f, 1.0f) * 0.5f;
+        exposure = 2.0f * Mathf.Cos(-Mathf.PI + 2 * Mathf.PI * actualTime / dayTime);
+        exposure = Mathf.Clamp(exposure, 0.0f, 1.0f) * 0.5f;
         
-        skyBoxMaterial.SetFloat("_Exposure", sin);
-        RenderSettings.ambientSkyColor = Color.Lerp(nightColor, dayColor, sin * 2f);
+        skyBoxMaterial.SetFloat("_Exposure", exposure);
+        RenderSettings.ambientSkyColor = Color.Lerp(nightColor, dayColor, exposure * 2f);
     }
 
     public void TurnOnTheLamps()
