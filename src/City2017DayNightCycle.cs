@@ -116,11 +116,11 @@ public class City2017DayNightCycle : MonoBehaviour
         // skipped.
         if (City2017EngineSettings.GetGameName() == GameName.Bus_1)
         {
-            foreach (GameObject temp in streetLampsOff_Taxi1)
+            foreach (GameObject lamp in streetLampsOff_Taxi1)
             {
-                if (temp)
+                if (lamp)
                 {
-                    temp.SetActive(false);
+                    lamp.SetActive(false);
                 }
             }
         }
