@@ -39,7 +39,7 @@ public class City2017TrashMenager : MonoBehaviour {
 
 	private void CreateTrashObject(GameObject detector) {
 		Boolean isFourLine = detector.GetComponentInParent<City2017TrafficLineGenerator>().isFourLine;
-		GameObject c = Instantiate(GetRandomTrash());
+		GameObject c = Instantiate(GetNextTrash());
 		c.transform.parent = detector.transform;
 
 		c.AddComponent<City2017Trash>();
@@ -68,7 +68,7 @@ public class City2017TrashMenager : MonoBehaviour {
 	/// <summary>
 	/// Cycles in order and wraps at the array length: with 3 types the ids run 0,1,2,0.
 	/// </summary>
-	private GameObject GetRandomTrash() {
+	private GameObject GetNextTrash() {
 		trashId++;
 
 		if (trashId == trashTypeCount) {
