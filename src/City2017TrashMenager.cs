@@ -39,30 +39,30 @@ public class City2017TrashMenager : MonoBehaviour {
 
 	private void CreateTrashObject(GameObject detector) {
 		Boolean isFourLine = detector.GetComponentInParent<City2017TrafficLineGenerator>().isFourLine;
-		GameObject c = Instantiate(GetNextTrash());
-		c.transform.parent = detector.transform;
+		GameObject trash = Instantiate(GetNextTrash());
+		trash.transform.parent = detector.transform;
 
-		c.AddComponent<City2017Trash>();
+		trash.AddComponent<City2017Trash>();
 
 		// The sign picks the side, +2 or -2 on the detector's local x, with roughly even odds.
 		float randLine = Random.Range (-100f, 100f);
 
 		if (randLine > 0) {
 			if (isFourLine) {
-				c.transform.localPosition = new Vector3 (2f, 0.015f, 0f);
+				trash.transform.localPosition = new Vector3 (2f, 0.015f, 0f);
 			}
 			else {
-				c.transform.localPosition = new Vector3 (2f, 0.015f, 0f);
+				trash.transform.localPosition = new Vector3 (2f, 0.015f, 0f);
 			}
 		} else {
 			if (isFourLine) {
-				c.transform.localPosition = new Vector3 (-2f, 0.015f, 0f);
+				trash.transform.localPosition = new Vector3 (-2f, 0.015f, 0f);
 			} else {
-				c.transform.localPosition = new Vector3 (-2f, 0.015f, 0f);
+				trash.transform.localPosition = new Vector3 (-2f, 0.015f, 0f);
 			}
 		}
 
-		c.SetActive (true);
+		trash.SetActive (true);
 	}
 
 	/// <summary>
