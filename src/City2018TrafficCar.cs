@@ -205,8 +205,7 @@ public class City2018TrafficCar : MonoBehaviour {
     }
 
     private bool CheckFreeRoute() {
-        bool isFree = startPoint.CheckAllNextPoint();
-        return isFree;
+        return startPoint.CheckAllNextPoint();
     }
 
    
