@@ -79,9 +79,9 @@ public class City2018TrafficCrossPoint : MonoBehaviour {
         Vector3 deltaPositionDirection = (transformFrom.position - transformTo.position).normalized;
         angle = Mathf.Atan2(deltaPositionDirection.z, deltaPositionDirection.x) * 180 / Mathf.PI + 180;
         float remainder = angle - Mathf.FloorToInt(angle / 90f) * 90;
-        bool isNotCourve = (remainder > 0.1f && remainder < 89.9f) ? true : false;
+        bool isCourve = (remainder > 0.1f && remainder < 89.9f) ? true : false;
 
-        if (!isNotCourve)
+        if (!isCourve)
         {
             return false;
 
