@@ -109,18 +109,18 @@ public class City2018TrafficCrossPoint : MonoBehaviour {
         angle = Mathf.Atan2(deltaPositionDirection.z, deltaPositionDirection.x) * 180 / Mathf.PI + 180 ;
 
         float distance = Vector3.Distance(transformTo.position, transformFrom.position);
-        float aa = angle * Mathf.Deg2Rad;
+        float radians = angle * Mathf.Deg2Rad;
         
         // pc is the midpoint of the chord. pp is offset from pc by half the chord at a right
         // angle, and serves as the circle centre.
-        Vector3 pc = new Vector3(transformFrom.position.x + Mathf.Cos(aa) * distance / 2, transformFrom.position.y, transformFrom.position.z + Mathf.Sin(aa) * distance / 2);
+        Vector3 pc = new Vector3(transformFrom.position.x + Mathf.Cos(radians) * distance / 2, transformFrom.position.y, transformFrom.position.z + Mathf.Sin(radians) * distance / 2);
 
-        Vector3 pp = new Vector3(pc.x + Mathf.Cos(aa - Mathf.PI / 2) * distance / 2, pc.y, pc.z + Mathf.Sin(aa - Mathf.PI / 2) * distance / 2);
-        float distance2 = Vector3.Distance(pp, transformFrom.position);
+        Vector3 pp = new Vector3(pc.x + Mathf.Cos(radians - Mathf.PI / 2) * distance / 2, pc.y, pc.z + Mathf.Sin(radians - Mathf.PI / 2) * distance / 2);
+        float radius = Vector3.Distance(pp, transformFrom.position);
 
         // The sweep runs from angle+135 down to angle+45 degrees, which is 90 degrees in total.
-        aa = (angle + 90 + 45 - 90 * prop) * Mathf.Deg2Rad;
-        Vector3 pNext = new Vector3(pp.x + Mathf.Cos(aa) * distance2, pp.y, pp.z + Mathf.Sin(aa) * distance2);
+        radians = (angle + 90 + 45 - 90 * prop) * Mathf.Deg2Rad;
+        Vector3 pNext = new Vector3(pp.x + Mathf.Cos(radians) * radius, pp.y, pp.z + Mathf.Sin(radians) * radius);
         return pNext;
     }
 
