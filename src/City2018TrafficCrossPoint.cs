@@ -241,17 +241,17 @@ public class City2018TrafficCrossPoint : MonoBehaviour {
     }
 
     public void ClearNextPoint() {
-        int aa = 0;
+        int count = 0;
         if (nextPoints.Length > 0)
         {
             for (int i = 0; i < nextPoints.Length; i++)
             {
                 if (nextPoints[i] != null) {
-                    aa++;
+                    count++;
                 }
             }
-            // Compacts the non-null entries into a new array of size aa, keeping their order.
-            tempNextPoints = new City2018TrafficCrossPoint[aa];
+            // Compacts the non-null entries into a new array of size count, keeping their order.
+            tempNextPoints = new City2018TrafficCrossPoint[count];
             int index = 0;
 
             for (int i = 0; i < nextPoints.Length; i++)
@@ -264,7 +264,7 @@ public class City2018TrafficCrossPoint : MonoBehaviour {
                 }
             }
 
-            nextPoints = new City2018TrafficCrossPoint[aa];
+            nextPoints = new City2018TrafficCrossPoint[count];
 
             for (int i = 0; i < tempNextPoints.Length; i++)
             {
