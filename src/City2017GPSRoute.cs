@@ -30,7 +30,7 @@ public class City2017GPSRoute : MonoBehaviour {
         }
         elapsed += Time.deltaTime;
         // The path is recalculated every frame across all areas (-1).
-        NavMesh.CalculatePath(car.position, target.position, -1, path);
+        NavMesh.CalculatePath(car.position, target.position, NavMesh.AllAreas, path);
         LineRenderer lineRenderer = GetComponentInChildren<LineRenderer>();
         lineRenderer.positionCount = path.corners.Length;
         for (int i = 0; i < path.corners.Length; i++) {
@@ -62,7 +62,7 @@ public class City2017GPSRoute : MonoBehaviour {
         float distance = 0f;
         // This also overwrites the path that GetRoute returns. An invalid path gives a distance of
         // 0.
-        NavMesh.CalculatePath(INSTANCE.car.position, INSTANCE.target.position, -1, INSTANCE.path);
+        NavMesh.CalculatePath(INSTANCE.car.position, INSTANCE.target.position, NavMesh.AllAreas, INSTANCE.path);
         if (INSTANCE.path.status != NavMeshPathStatus.PathInvalid && INSTANCE.path.corners.Length > 1) {
             for (int i = 1; i < INSTANCE.path.corners.Length; i++) {
                 distance += Vector3.Distance(INSTANCE.path.corners[i - 1], INSTANCE.path.corners[i]);
@@ -76,7 +76,7 @@ public class City2017GPSRoute : MonoBehaviour {
     public static float CheckDistance(Vector3 targetPosition) {
         float distance = 0f;
         // This measures to any point but leaves the shared path replaced by this query.
-        NavMesh.CalculatePath(INSTANCE.car.position, targetPosition, -1, INSTANCE.path);
+        NavMesh.CalculatePath(INSTANCE.car.position, targetPosition, NavMesh.AllAreas, INSTANCE.path);
         if (INSTANCE.path.status != NavMeshPathStatus.PathInvalid && INSTANCE.path.corners.Length > 1) {
             for (int i = 1; i < INSTANCE.path.corners.Length; i++) {
                 distance += Vector3.Distance(INSTANCE.path.corners[i - 1], INSTANCE.path.corners[i]);
