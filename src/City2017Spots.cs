@@ -15,63 +15,63 @@ public class City2017Spots : MonoBehaviour {
 
     public void ShowSpots()
     {
-        City2017Service[] sveTackice = GetComponentsInChildren<City2017Service>(true);
-        foreach(City2017Service tackica in sveTackice)
+        City2017Service[] services = GetComponentsInChildren<City2017Service>(true);
+        foreach(City2017Service service in services)
         {
-            tackica.Show();
+            service.Show();
         }
 
-        City2017CarCovered[] sveKocnice = GetComponentsInChildren<City2017CarCovered>(true);
-        foreach(City2017CarCovered kocnica in sveKocnice)
+        City2017CarCovered[] coveredCars = GetComponentsInChildren<City2017CarCovered>(true);
+        foreach(City2017CarCovered coveredCar in coveredCars)
         {
             // Covered cars with isOld set are never changed by this toggle.
-            if(kocnica.isOld == false)
+            if(coveredCar.isOld == false)
             {
-                kocnica.gameObject.SetActive(true);
+                coveredCar.gameObject.SetActive(true);
             }
         }
 
-        City2017FuelPump[] sveBenzinske = GetComponentsInChildren<City2017FuelPump>(true);
-        foreach(City2017FuelPump benzinska in sveBenzinske)
+        City2017FuelPump[] fuelPumps = GetComponentsInChildren<City2017FuelPump>(true);
+        foreach(City2017FuelPump fuelPump in fuelPumps)
         {
-            benzinska.gameObject.SetActive(true);
+            fuelPump.gameObject.SetActive(true);
         }
 
         // Services also toggle their own pins, so those pins are set twice with the same result.
-        City2017GPSPin[] svePinoviMape = GetComponentsInChildren<City2017GPSPin>(true);
-        foreach(City2017GPSPin pinMape in svePinoviMape)
+        City2017GPSPin[] gpsPins = GetComponentsInChildren<City2017GPSPin>(true);
+        foreach(City2017GPSPin gpsPin in gpsPins)
         {
-            pinMape.gameObject.SetActive(true);
+            gpsPin.gameObject.SetActive(true);
         }
     }
 
     public void HideSpots()
     {
-        City2017Service[] sveTackice = GetComponentsInChildren<City2017Service>(true);
-        foreach (City2017Service tackica in sveTackice)
+        City2017Service[] services = GetComponentsInChildren<City2017Service>(true);
+        foreach (City2017Service service in services)
         {
-            tackica.Hide();
+            service.Hide();
         }
 
-        City2017CarCovered[] sveKocnice = GetComponentsInChildren<City2017CarCovered>(true);
-        foreach (City2017CarCovered kocnica in sveKocnice)
+        City2017CarCovered[] coveredCars = GetComponentsInChildren<City2017CarCovered>(true);
+        foreach (City2017CarCovered coveredCar in coveredCars)
         {
-            if (kocnica.isOld == false)
+            if (coveredCar.isOld == false)
             {
-                kocnica.gameObject.SetActive(false);
+                coveredCar.gameObject.SetActive(false);
             }
         }
 
-        City2017FuelPump[] sveBenzinske = GetComponentsInChildren<City2017FuelPump>(true);
-        foreach (City2017FuelPump benzinska in sveBenzinske)
+        City2017FuelPump[] fuelPumps = GetComponentsInChildren<City2017FuelPump>(true);
+        foreach (City2017FuelPump fuelPump in fuelPumps)
         {
-            benzinska.gameObject.SetActive(false);
+            fuelPump.gameObject.SetActive(false);
         }
 
-        City2017GPSPin[] svePinoviMape = GetComponentsInChildren<City2017GPSPin>(true);
-        foreach (City2017GPSPin pinMape in svePinoviMape)
+        City2017GPSPin[] gpsPins = GetComponentsInChildren<City2017GPSPin>(true);
+        foreach (City2017GPSPin gpsPin in gpsPins)
         {
-            pinMape.gameObject.SetActive(false);
+            gpsPin.gameObject.SetActive(false);
         }
     }
 }
