@@ -25,26 +25,26 @@ public class City2017Taxi1ClientGenerator : MonoBehaviour
     {
         bool check = false;
 
-        bool playerInGame = false;
-        bool clientInCar = false;
+        bool carIsEmpty = false;
+        bool noClient = false;
 
-        bool callAvailable = false;
+        bool callCenterIdle = false;
 
         if(gameplay.GetAction() == TaxiV1GameplayAction.CarIsEmpty)
         {
-            playerInGame = true;
+            carIsEmpty = true;
         }
         if (clientManager.GetStatus() == Taxi1TrafficClientManagerAction.NoClient)
         {
-            clientInCar = true;
+            noClient = true;
         }
 
         if(callCenter.GetAction() == CallCenterAction.Idle)
         {
-            callAvailable = true;
+            callCenterIdle = true;
         }
 
-        if(playerInGame == true && clientInCar == true && callAvailable == true)
+        if(carIsEmpty == true && noClient == true && callCenterIdle == true)
         {
             check = true;
         }
