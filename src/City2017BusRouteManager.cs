@@ -47,14 +47,12 @@ public class City2017BusRouteManager : MonoBehaviour
 
     public GameObject GetActiveStopPoint()
     {
-        GameObject stopPoint = stopPoints[activeStopId].gameObject;
-        return stopPoint;
+        return stopPoints[activeStopId].gameObject;
     }
 
     public City2017BusRoutePointDirection GetActiveStopPointDirection()
     {
-        City2017BusRoutePointDirection pointDirection = stopPointsDirection[activeStopId];
-        return pointDirection;
+        return stopPointsDirection[activeStopId];
     }
 
     /// <summary>

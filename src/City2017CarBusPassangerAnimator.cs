@@ -32,8 +32,7 @@ public class City2017CarBusPassangerAnimator : MonoBehaviour
     {
         if (trackingIsOn)
         {
-            Vector3 placeRotation = frontDoorRoutePoints[3].position;
-            transform.LookAt(placeRotation);
+            transform.LookAt(frontDoorRoutePoints[3].position);
         }
 
         // Whenever the bus is off its route, an active passenger reports itself to gameplay on

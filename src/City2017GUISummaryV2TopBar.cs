@@ -36,8 +36,7 @@ public class City2017GUISummaryV2TopBar : MonoBehaviour
         progressMaxValue = maxValue;
 
         // For example, 300 of 1000 gives fill 0.3 and the label "300/1000".
-        var p2 = progressValue / progressMaxValue;
-        barImage.fillAmount = p2;
+        barImage.fillAmount = progressValue / progressMaxValue;
         barLabelText.text = ((int)progressValue) + "/" + ((int)progressMaxValue);
     }
 

@@ -94,8 +94,7 @@ public class City2017TaxiV1RoadLine : MonoBehaviour {
 	public void Deactive() {
 		isActive = false;
 
-		LineRenderer foo = GetComponentInChildren<LineRenderer> ();
-		foo.positionCount = 0;
+		GetComponentInChildren<LineRenderer> ().positionCount = 0;
 
 		arrow.Deactive ();
 	}
