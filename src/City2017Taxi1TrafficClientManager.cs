@@ -62,12 +62,12 @@ public class City2017Taxi1TrafficClientManager : MonoBehaviour {
 		Debug.Log("CreateClient");
 		status = Taxi1TrafficClientManagerAction.ClientWaiting;
 		startDetector = FindBestDetector();
-		client = Instantiate(clientPrefab) as GameObject;
+		client = Instantiate(clientPrefab);
 		// SetClient reparents the client under the detector, so it must run before the spot is
 		// attached as a child of the client.
 		startDetector.GetComponent<City2017Taxi1TrafficDetector>().SetClient(client, Direction.Right);
 		client.SetActive(true);
-		GameObject clientSpot = Instantiate(clientSpotPrefab) as GameObject;
+		GameObject clientSpot = Instantiate(clientSpotPrefab);
 		clientSpot.transform.parent = client.transform;
 		clientSpot.transform.localPosition = Vector3.zero;
 		clientSpot.transform.localEulerAngles = Vector3.zero;
@@ -82,13 +82,13 @@ public class City2017Taxi1TrafficClientManager : MonoBehaviour {
 		// null-checked.
 		startDetector = busRouteManager.GetActiveStopPoint();
 		City2017BusRoutePointDirection direction = busRouteManager.GetActiveStopPointDirection();
-		client = Instantiate(clientPrefab) as GameObject;
+		client = Instantiate(clientPrefab);
 		client.transform.parent = startDetector.transform;
 		client.transform.localPosition = Vector3.zero;
 		client.transform.localEulerAngles = Vector3.zero;
 		startDetector.GetComponent<City2017BusRoutePoint>().SetClient(client, direction);
 		client.SetActive(true);
-		GameObject clientSpot = Instantiate(clientSpotPrefab) as GameObject;
+		GameObject clientSpot = Instantiate(clientSpotPrefab);
 		clientSpot.transform.parent = client.transform;
 		clientSpot.transform.localPosition = Vector3.zero;
 		clientSpot.transform.localEulerAngles = Vector3.zero;
