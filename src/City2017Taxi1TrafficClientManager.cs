@@ -221,16 +221,16 @@ public class City2017Taxi1TrafficClientManager : MonoBehaviour {
 			client.GetComponentInChildren<City2017Passenger>().StopWave();
 			// The NPC is detached from the client root before that root is destroyed, so the
 			// figure stays in the scene.
-			GameObject c = client.GetComponentInChildren<NPC>(true).gameObject;
-			c.transform.parent = client.transform.parent;
+			GameObject npc = client.GetComponentInChildren<NPC>(true).gameObject;
+			npc.transform.parent = client.transform.parent;
 			KillClient();
 			status = Taxi1TrafficClientManagerAction.ClientWaitingToKill;
-			client = c;
+			client = npc;
 			// In the bus game an inactive NPC is destroyed at once instead of waiting for the car
 			// to drive off.
-			if(City2017EngineSettings.GetGameName() == GameName.Bus_1 && !c.activeSelf)
+			if(City2017EngineSettings.GetGameName() == GameName.Bus_1 && !npc.activeSelf)
 			{
-				Destroy(c);
+				Destroy(npc);
 				client = null;
 				status = Taxi1TrafficClientManagerAction.NoClient;
 				
