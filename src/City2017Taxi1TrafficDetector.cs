@@ -73,11 +73,11 @@ public class City2017Taxi1TrafficDetector : MonoBehaviour {
 		carIn = false;
 	}
 
-	private City2017Taxi1TrafficClientManager.Direction GetSide(Vector3 object1, Vector3 object2)
+	private City2017Taxi1TrafficClientManager.Direction GetSide(Vector3 otherPosition, Vector3 detectorPosition)
 	{
 		City2017Taxi1TrafficClientManager.Direction side = City2017Taxi1TrafficClientManager.Direction.None;
 		// Angle is from the detector to the entering object in the XZ plane, measured from +X.
-		float angle = GetAngleTo(new Vector2(object2.x, object2.z), new Vector2(object1.x, object1.z));
+		float angle = GetAngleTo(new Vector2(detectorPosition.x, detectorPosition.z), new Vector2(otherPosition.x, otherPosition.z));
 		// The quadrants are 90 degrees wide, centred on 0, 90, 180 and 270; e.g. 30 degrees gives
 		// Left and 100 gives Back.
 		if ((angle > 315 && angle <= 360) || (angle >= 0 && angle <= 45))
@@ -128,13 +128,13 @@ public class City2017Taxi1TrafficDetector : MonoBehaviour {
 
 	private bool ClientLookAtCar(GameObject client)
 	{
-		var localangles = client.transform.eulerAngles;
+		var savedAngles = client.transform.eulerAngles;
 		client.transform.LookAt(new Vector3(carBody.transform.position.x, client.transform.position.y, carBody.transform.position.z), Vector3.up);
 		float angle = client.transform.localEulerAngles.y;
 		Debug.Log("ClientLookAtCar :" + angle);
 		// The rotation is restored, so LookAt here only measures the angle and leaves the pose
 		// unchanged.
-		client.transform.eulerAngles = localangles;
+		client.transform.eulerAngles = savedAngles;
 		// Yaw 180..360 counts as facing the car.
 		if (angle >= 180f && angle <= 360f)
 		{
