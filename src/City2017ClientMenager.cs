@@ -165,8 +165,8 @@ public class City2017ClientMenager : MonoBehaviour
         temp.transform.localPosition = Vector3.zero;
         temp.transform.localEulerAngles = Vector3.zero;
         temp.transform.LookAt(new Vector3(carPos.x, temp.transform.position.y, carPos.y), Vector3.up);
-        Vector2 tempPos = new Vector2(activeClient.transform.position.x, activeClient.transform.position.z);
-        Vector2 directionVector = carPos - tempPos;
+        Vector2 clientPos = new Vector2(activeClient.transform.position.x, activeClient.transform.position.z);
+        Vector2 directionVector = carPos - clientPos;
         float tempAngle = temp.transform.localEulerAngles.y;
         bool is4Line = activeDetector.GetComponentInParent<City2017TrafficLineGenerator>().isFourLine;
 
@@ -194,11 +194,11 @@ public class City2017ClientMenager : MonoBehaviour
     {
         if (waitingClientCount == 0) return;
         waitingClientCount = 0;
-        City2017Passenger[] passenagers = INSTANCE.traffic.GetComponentsInChildren<City2017Passenger>();
-        Debug.Log("DestroyAllClients: " + passenagers.Length);
-        foreach (City2017Passenger go in passenagers)
+        City2017Passenger[] passengers = INSTANCE.traffic.GetComponentsInChildren<City2017Passenger>();
+        Debug.Log("DestroyAllClients: " + passengers.Length);
+        foreach (City2017Passenger passenger in passengers)
         {
-            Destroy(go.gameObject);
+            Destroy(passenger.gameObject);
         }
     }
 }
