@@ -116,9 +116,9 @@ public class City2017GUISummaryV2Part : MonoBehaviour
         // The label follows the current fill, counting from 0 up to progressValue. For example,
         // progress 300 of 400 gives a target fill of 0.75. At fill 0.375 the label reads 150, or
         // "1 x 100" with multiplier 100.
-        var f1 = barImage.fillAmount;
-        var f2 = progressValue / progressMaxValue;
-        var value = progressValue == 0 ? 0 : progressValue * f1 / f2;
+        var fill = barImage.fillAmount;
+        var targetFill = progressValue / progressMaxValue;
+        var value = progressValue == 0 ? 0 : progressValue * fill / targetFill;
         if (multiplier == 0)
         {
             barLabelText.text = ((int)value) + "";
