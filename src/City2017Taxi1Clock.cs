@@ -33,11 +33,11 @@ public class City2017Taxi1Clock : MonoBehaviour
         }
 
         time += Time.deltaTime;
-        float tmpTime = timeTarget - time;
+        float timeLeft = timeTarget - time;
 
-        if (tmpTime <= 0)
+        if (timeLeft <= 0)
         {
-            tmpTime = 0;
+            timeLeft = 0;
             timerLabel.text = "00:00";
             // This runs every tick while still active, so the time-out handlers are called again
             // until Deactive.
@@ -49,7 +49,7 @@ public class City2017Taxi1Clock : MonoBehaviour
             return;
         } else
         {
-            if(tmpTime <= 10)
+            if(timeLeft <= 10)
             {
                 timerLabel.color = alertColor;
             } else
@@ -60,7 +60,7 @@ public class City2017Taxi1Clock : MonoBehaviour
             // Over the last 10 seconds the label is blank every other half second, which makes it
             // blink; for example when time is 3.2, the floor of 6.4 is 6, which is even, so it is
             // blank.
-            if (Mathf.FloorToInt(time * 2) % 2 == 0 && tmpTime > 1 && tmpTime <= 10)
+            if (Mathf.FloorToInt(time * 2) % 2 == 0 && timeLeft > 1 && timeLeft <= 10)
             {
                 timerLabel.text = "";
                 return;
@@ -69,8 +69,8 @@ public class City2017Taxi1Clock : MonoBehaviour
             
 
             // For example 125.7 seconds gives 2 minutes and 5 seconds, shown as "02:05".
-            float min = Mathf.FloorToInt(tmpTime / 60);  //Divide by 60 and round down to get whole minutes
-            float secs = Mathf.FloorToInt(tmpTime - (min * 60));  //use remainder for seconds         
+            float min = Mathf.FloorToInt(timeLeft / 60);  //Divide by 60 and round down to get whole minutes
+            float secs = Mathf.FloorToInt(timeLeft - (min * 60));  //use remainder for seconds         
 
             if (min < 10)
             {
